@@ -24,7 +24,7 @@ namespace ValvaRio
                         loadCol = true;
                     }
                 }
-                this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.Color.Black);
+                this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
                 spriteBatch.Begin();
                 spriteBatch.DrawString(font2, "saving...", new Microsoft.Xna.Framework.Vector2(400, 250), loadCol1, 0f, new Microsoft.Xna.Framework.Vector2(0, 0), 0.5f, 0, 1);
                 spriteBatch.DrawString(font, "saving...", new Microsoft.Xna.Framework.Vector2(400, 250), loadCol2, 0f, new Microsoft.Xna.Framework.Vector2(0, 0), 0.5f, 0, 1);
@@ -50,7 +50,7 @@ namespace ValvaRio
                         loadCol = true;
                     }
                 }
-                this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.Color.Black);
+                this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
                 spriteBatch.Begin();
                 spriteBatch.DrawString(font2, "loading...", new Microsoft.Xna.Framework.Vector2(400, 250), loadCol1, 0f, new Microsoft.Xna.Framework.Vector2(0, 0), 0.5f, 0, 1);
                 spriteBatch.DrawString(font, "loading...", new Microsoft.Xna.Framework.Vector2(400, 250), loadCol2, 0f, new Microsoft.Xna.Framework.Vector2(0, 0), 0.5f, 0, 1);
@@ -62,22 +62,22 @@ namespace ValvaRio
                 {
                     if ((state == 1 && level == 4) || (state == 1 && level == 11))
                     {
-                        graphics.GraphicsDevice.SetRenderTarget(0, bwRT);
-                        graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.Target, Microsoft.Xna.Framework.Graphics.Color.TransparentBlack, 0f, 0);
+                        graphics.GraphicsDevice.SetRenderTarget(bwRT);
+                        graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.Target, Microsoft.Xna.Framework.Color.Transparent, 0f, 0);
                         spriteBatch.Begin();
-                        spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 268f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 237f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(15f, 145f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(275f, 145f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 50f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 237f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 50f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 10f), null, Microsoft.Xna.Framework.Graphics.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel3, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2((float)(bigWheel3.Width / 2), (float)(bigWheel3.Height / 2)), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 268f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 237f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(15f, 145f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(275f, 145f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 50f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 237f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 50f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 10f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel3, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2((float)(bigWheel3.Width / 2), (float)(bigWheel3.Height / 2)), 1f, 0, 1f);
                         spriteBatch.End();
-                        graphics.GraphicsDevice.SetRenderTarget(0, null);
-                        bigWheel = bwRT.GetTexture();
+                        graphics.GraphicsDevice.SetRenderTarget(null);
+                        bigWheel = bwRT;
                     }
                     if (b_avRT)
                     {
@@ -85,11 +85,11 @@ namespace ValvaRio
                         {
                             if (!b_avRT2)
                             {
-                                avRT = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(this.GraphicsDevice, av.Width + 15, av.Height + 20, 1, Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color);
+                                avRT = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(this.GraphicsDevice, av.Width + 15, av.Height + 20);
                                 b_avRT2 = true;
                             }
-                            graphics.GraphicsDevice.SetRenderTarget(0, avRT);
-                            graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.Target, Microsoft.Xna.Framework.Graphics.Color.TransparentBlack, 0f, 0);
+                            graphics.GraphicsDevice.SetRenderTarget(avRT);
+                            graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.Target, Microsoft.Xna.Framework.Color.Transparent, 0f, 0);
                             spriteBatch.Begin();
                             if (!fastCar)
                             {
@@ -97,64 +97,64 @@ namespace ValvaRio
                                 {
                                     if (a == 0)
                                     {
-                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
                                 else if (armour)
                                 {
                                     if (a == 0)
                                     {
-                                        spriteBatch.Draw(avArmour, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avArmour, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(avArmour, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avArmour, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
                                 else if (players[a].playerHit == 0)
                                 {
                                     if (a == 0)
                                     {
-                                        spriteBatch.Draw(av, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(av, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(av, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(av, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
                                 else
                                 {
                                     if (players[a].playerHit == 1)
                                     {
-                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else if (players[a].playerHit == 2)
                                     {
-                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else if (players[a].playerHit == 3)
                                     {
-                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else if (players[a].playerHit == 4)
                                     {
-                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else if (players[a].playerHit == 5)
                                     {
-                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     if (a == 0)
                                     {
-                                        spriteBatch.Draw(avHit, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avHit, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(avHit, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avHit, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
                             }
@@ -164,22 +164,22 @@ namespace ValvaRio
                                 {
                                     if (a == 0)
                                     {
-                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
                                 if (armour)
                                 {
                                     if (a == 0)
                                     {
-                                        spriteBatch.Draw(avarmourfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avarmourfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(avarmourfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                        spriteBatch.Draw(avarmourfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
                                 else
@@ -188,38 +188,38 @@ namespace ValvaRio
                                     {
                                         if (a == 0)
                                         {
-                                            spriteBatch.Draw(avfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(avfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         else
                                         {
-                                            spriteBatch.Draw(avfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(avfast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                     }
                                     else
                                     {
                                         if (players[a].playerHit == 1)
                                         {
-                                            spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         else if (players[a].playerHit == 2)
                                         {
-                                            spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         else if (players[a].playerHit == 3)
                                         {
-                                            spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         else if (players[a].playerHit == 6)
                                         {
-                                            spriteBatch.Draw(type6, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(type6, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, players[a].rot, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         if (a == 0)
                                         {
-                                            spriteBatch.Draw(av2fast, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(av2fast, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         else
                                         {
-                                            spriteBatch.Draw(av2fast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(av2fast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                     }
                                 }
@@ -251,17 +251,17 @@ namespace ValvaRio
                             }
                             if (players[a].health <= 0)
                             {
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(35f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(165f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(35f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(165f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
                             }
                             else
                             {
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(25f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(157f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Graphics.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(25f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(157f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
                             }
                             spriteBatch.End();
-                            graphics.GraphicsDevice.SetRenderTarget(0, null);
-                            players[a].av2 = avRT.GetTexture();
+                            graphics.GraphicsDevice.SetRenderTarget(null);
+                            players[a].av2 = avRT;
                             if (state == 4)
                             {
                                 b_avRT = false;
@@ -275,22 +275,22 @@ namespace ValvaRio
                 }
                 else if (levelMade == true)
                 {
-                    this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.Color.Beige);
+                    this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Beige);
                 }
                 else
                 {
-                    this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.Color.CornflowerBlue);
+                    this.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.CornflowerBlue);
                 }
                 spriteBatch.Begin();
                 if (buypls)
                 {
-                    spriteBatch.Draw(buy, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                    spriteBatch.Draw(buy, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                 }
                 else
                 {
                     if (state == -1)
                     {
-                        spriteBatch.Draw(splash, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 0f);
+                        spriteBatch.Draw(splash, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 0f);
                     }
                     else if (state == 0)
                     {
@@ -298,18 +298,18 @@ namespace ValvaRio
                         {
                             if (splashpos > -140f)
                             {
-                                spriteBatch.Draw(menBac, new Microsoft.Xna.Framework.Vector2(splashpos, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(menBac, new Microsoft.Xna.Framework.Vector2(splashpos, 0f), Microsoft.Xna.Framework.Color.White);
                                 stringSize = font.MeasureString("Loading");
-                                spriteBatch.DrawString(font2, "Loading", new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
-                                spriteBatch.DrawString(font, "Loading", new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font2, "Loading", new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font, "Loading", new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
                                 splashpos -= 10f;
                             }
                             else
                             {
-                                spriteBatch.Draw(menBac, new Microsoft.Xna.Framework.Vector2(-152f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(menBac, new Microsoft.Xna.Framework.Vector2(-152f, 0f), Microsoft.Xna.Framework.Color.White);
                                 if (blink < 5)
                                 {
-                                    spriteBatch.Draw(eyes, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                    spriteBatch.Draw(eyes, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                                 }
                             }
                             unlockNum = 1;
@@ -339,7 +339,7 @@ namespace ValvaRio
                                 unlockPos -= 40;
                             }
                             else { unlockPos = -1280 * select; }
-                            spriteBatch.Draw(board, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(board, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                             if (select < 0)
                             {
                                 select = 0;
@@ -350,45 +350,45 @@ namespace ValvaRio
                             }
                             if (saveData1.score[select] > levels1[select].bronze)
                             {
-                                spriteBatch.Draw(bronze, new Microsoft.Xna.Framework.Vector2(480f, 500f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(bronze, new Microsoft.Xna.Framework.Vector2(480f, 500f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (saveData1.score[select] > levels1[select].silver)
                             {
-                                spriteBatch.Draw(silver, new Microsoft.Xna.Framework.Vector2(590f, 500f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(silver, new Microsoft.Xna.Framework.Vector2(590f, 500f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (saveData1.score[select] > levels1[select].gold)
                             {
-                                spriteBatch.Draw(gold, new Microsoft.Xna.Framework.Vector2(700f, 500f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(gold, new Microsoft.Xna.Framework.Vector2(700f, 500f), Microsoft.Xna.Framework.Color.White);
                             }
                             for (int b = 0; b < 11; b++)
                             {
-                                spriteBatch.Draw(levelTex[b], new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * b), 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(levelTex[b], new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * b), 0f), Microsoft.Xna.Framework.Color.White);
                             }
                             if ((select == 10) && (levelMade))
                             {
                                 stringSize = font.MeasureString(customLevel1.name);
-                                spriteBatch.DrawString(font2, customLevel1.name, new Microsoft.Xna.Framework.Vector2(640f, 100f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
-                                spriteBatch.DrawString(font, customLevel1.name, new Microsoft.Xna.Framework.Vector2(640f, 100f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font2, customLevel1.name, new Microsoft.Xna.Framework.Vector2(640f, 100f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font, customLevel1.name, new Microsoft.Xna.Framework.Vector2(640f, 100f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
                             }
                             if (invader)
                             {
                                 stringSize = font.MeasureString(saveData1.iscore[select].ToString());
-                                spriteBatch.DrawString(font2, saveData1.iscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
-                                spriteBatch.DrawString(font, saveData1.iscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font2, saveData1.iscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font, saveData1.iscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
                             }
                             else if (marathon)
                             {
                                 stringSize = font.MeasureString(saveData1.mscore[select].ToString());
-                                spriteBatch.DrawString(font2, saveData1.mscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
-                                spriteBatch.DrawString(font, saveData1.mscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font2, saveData1.mscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font, saveData1.mscore[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
                             }
                             else
                             {
                                 stringSize = font.MeasureString(saveData1.score[select].ToString());
-                                spriteBatch.DrawString(font2, saveData1.score[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
-                                spriteBatch.DrawString(font, saveData1.score[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font2, saveData1.score[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.5f, 0, 1);
+                                spriteBatch.DrawString(font, saveData1.score[select].ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.5f, 0, 1);
                             }
-                            spriteBatch.Draw(menCtrl1, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(menCtrl1, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (menuNum == 2)
                         {
@@ -411,17 +411,17 @@ namespace ValvaRio
                             else { unlockPos = -1280 * (unlockNum - 1); }
                             for (int c = 0; c < 10; c++)
                             {
-                                spriteBatch.Draw(unlock[c], new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * c), 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(unlock[c], new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * c), 0f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (fastCar)
                             {
-                                spriteBatch.Draw(carOn, new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * 6), 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(carOn, new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * 6), 0f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (film)
                             {
-                                spriteBatch.Draw(filmOn, new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * 8), 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(filmOn, new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * 8), 0f), Microsoft.Xna.Framework.Color.White);
                             }
-                            spriteBatch.Draw(menCtrl2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(menCtrl2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (menuNum >= 3)
                         {
@@ -434,10 +434,10 @@ namespace ValvaRio
                                 instrPos -= 40;
                             }
                             else { instrPos = -1280 * (menuNum - 3); }
-                            spriteBatch.Draw(instr1, new Microsoft.Xna.Framework.Vector2(instrPos, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
-                            spriteBatch.Draw(instr2, new Microsoft.Xna.Framework.Vector2(instrPos + 1280, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
-                            spriteBatch.Draw(instr3, new Microsoft.Xna.Framework.Vector2(instrPos + 2560, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
-                            spriteBatch.Draw(menCtrl2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(instr1, new Microsoft.Xna.Framework.Vector2(instrPos, 0f), Microsoft.Xna.Framework.Color.White);
+                            spriteBatch.Draw(instr2, new Microsoft.Xna.Framework.Vector2(instrPos + 1280, 0f), Microsoft.Xna.Framework.Color.White);
+                            spriteBatch.Draw(instr3, new Microsoft.Xna.Framework.Vector2(instrPos + 2560, 0f), Microsoft.Xna.Framework.Color.White);
+                            spriteBatch.Draw(menCtrl2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                     }
 
@@ -449,7 +449,7 @@ namespace ValvaRio
                         {
                             c.Draw(spriteBatch);
                         }
-                        spriteBatch.Draw(back, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(back, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
 
                         #region Versus Levels
 
@@ -465,9 +465,9 @@ namespace ValvaRio
                                 {
                                     sailsRot = 0.0f;
                                 }
-                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
                             }
                             if (customLevel1.baseLevel == 1)
                             {
@@ -479,9 +479,9 @@ namespace ValvaRio
                                 {
                                     sailsRot = 6.28318530717958f;
                                 }
-                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (customLevel1.baseLevel == 3)
                             {
@@ -493,9 +493,9 @@ namespace ValvaRio
                                 {
                                     sailsRot = 6.28318530717958f;
                                 }
-                                spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
-                                spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
+                                spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (customLevel1.baseLevel == 5)
                             {
@@ -521,7 +521,7 @@ namespace ValvaRio
                                         bFountain = true;
                                     }
                                 }
-                                fountainCol = Microsoft.Xna.Framework.Graphics.Color.White;
+                                fountainCol = Microsoft.Xna.Framework.Color.White;
                                 fountainCol.A = (byte)randomize.Next(100, 200);
                                 spriteBatch.Draw(fountain, new Microsoft.Xna.Framework.Rectangle(525, 150, 250, 300), new Microsoft.Xna.Framework.Rectangle((int)(sailsRot), 0, 250, 300), fountainCol, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0, 1f);
                             }
@@ -529,8 +529,8 @@ namespace ValvaRio
                             {
                                 clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
                                 clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
-                                spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
-                                spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
+                                spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
+                                spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
                             }
                         }
                         #endregion
@@ -545,9 +545,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 0.0f;
                             }
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
                         }
                         if (level == 2)
                         {
@@ -559,9 +559,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 6.28318530717958f;
                             }
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (level == 4)
                         {
@@ -573,9 +573,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 6.28318530717958f;
                             }
-                            spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
-                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
+                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (level == 5)
                         {
@@ -584,8 +584,8 @@ namespace ValvaRio
                             {
                                 sailsRot = 0;
                             }
-                            spriteBatch.Draw(water, new Microsoft.Xna.Framework.Vector2(sailsRot, 580f), Microsoft.Xna.Framework.Graphics.Color.White);
-                            spriteBatch.Draw(water, new Microsoft.Xna.Framework.Vector2(sailsRot - 1280f, 580f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(water, new Microsoft.Xna.Framework.Vector2(sailsRot, 580f), Microsoft.Xna.Framework.Color.White);
+                            spriteBatch.Draw(water, new Microsoft.Xna.Framework.Vector2(sailsRot - 1280f, 580f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (level == 6)
                         {
@@ -611,7 +611,7 @@ namespace ValvaRio
                                     bFountain = true;
                                 }
                             }
-                            fountainCol = Microsoft.Xna.Framework.Graphics.Color.White;
+                            fountainCol = Microsoft.Xna.Framework.Color.White;
                             fountainCol.A = (byte)randomize.Next(100, 200);
                             spriteBatch.Draw(fountain, new Microsoft.Xna.Framework.Rectangle(525, 150, 250, 300), new Microsoft.Xna.Framework.Rectangle((int)(sailsRot), 0, 250, 300), fountainCol, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0, 1f);
                         }
@@ -619,18 +619,18 @@ namespace ValvaRio
                         {
                             clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
                             clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
-                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
-                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
+                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
+                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
                         }
                         #endregion
-                        spriteBatch.Draw(bg, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(bg, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         #region Normal Levels
                         if (level == 3)
                         {
                             clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
                             clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
-                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(1135f, 305f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.0f, 0, 1f);
-                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(1135f, 305f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 0.7f, 0, 1f);
+                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(1135f, 305f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.0f, 0, 1f);
+                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(1135f, 305f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 0.7f, 0, 1f);
                         }
                         #endregion
                         if (!invader)
@@ -702,10 +702,10 @@ namespace ValvaRio
                                 neop.shadowCol.A = 0;
                             }
                             spriteBatch.Draw(shadow, neop.shadowPos, null, neop.shadowCol, neop.rot, new Microsoft.Xna.Framework.Vector2(158, 38), neop.shadowScale, 0, 1f);
-                            spriteBatch.Draw(neop.av2, new Microsoft.Xna.Framework.Vector2(neop.posX, neop.posY), null, Microsoft.Xna.Framework.Graphics.Color.White, neop.rot, new Microsoft.Xna.Framework.Vector2((float)(neop.av2.Width / 2), (float)(neop.av2.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(neop.av2, new Microsoft.Xna.Framework.Vector2(neop.posX, neop.posY), null, Microsoft.Xna.Framework.Color.White, neop.rot, new Microsoft.Xna.Framework.Vector2((float)(neop.av2.Width / 2), (float)(neop.av2.Height / 2)), 1f, 0, 1f);
                             if (neop.explo > 0)
                             {
-                                spriteBatch.Draw(explosion, new Microsoft.Xna.Framework.Vector2(neop.posX, neop.posY), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), neop.explo, 0, 1f);
+                                spriteBatch.Draw(explosion, new Microsoft.Xna.Framework.Vector2(neop.posX, neop.posY), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), neop.explo, 0, 1f);
                                 neop.explo += 0.15f;
                                 if (neop.explo >= 1f)
                                 {
@@ -723,7 +723,7 @@ namespace ValvaRio
                                     ss1 = addScore(d);
                                     score += 250;
                                 }
-                                spriteBatch.Draw(explosion, d.viewPos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), d.scale, 0, 1f);
+                                spriteBatch.Draw(explosion, d.viewPos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), d.scale, 0, 1f);
                                 d.scale += 0.15f;
                                 if (d.scale >= 1f)
                                 {
@@ -796,7 +796,7 @@ namespace ValvaRio
                                     strikeDir = true;
                                 }
                             }
-                            Microsoft.Xna.Framework.Graphics.Color puCol = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, 100);
+                            Microsoft.Xna.Framework.Color puCol = new Microsoft.Xna.Framework.Color(255, 255, 255, 100);
                             foreach (Enemy d in enemies1)
                             {
                                 if (d.type >= 0)
@@ -914,7 +914,7 @@ namespace ValvaRio
                                 {
                                     if (dog1.open > 30)
                                     {
-                                        spriteBatch.Draw(dogbg, dog1.pos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
+                                        spriteBatch.Draw(dogbg, dog1.pos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
                                         dog1.open += 1;
                                         if (dog1.open > 50)
                                         {
@@ -923,18 +923,18 @@ namespace ValvaRio
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(dogOpen, dog1.pos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
+                                        spriteBatch.Draw(dogOpen, dog1.pos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
                                         dog1.open += 1;
                                     }
-                                    spriteBatch.Draw(dog3, new Microsoft.Xna.Framework.Vector2(dog1.pos.X + 30, dog1.pos.Y - 7f), null, Microsoft.Xna.Framework.Graphics.Color.White, dog1.leg1Rot, new Microsoft.Xna.Framework.Vector2(130, 76), 1f, 0, 1f);
-                                    spriteBatch.Draw(dog4, new Microsoft.Xna.Framework.Vector2(dog1.pos.X - 50, dog1.pos.Y - 13f), null, Microsoft.Xna.Framework.Graphics.Color.White, dog1.leg2Rot, new Microsoft.Xna.Framework.Vector2(50, 70), 1f, 0, 1f);
-                                    spriteBatch.Draw(dog2, dog1.pos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
+                                    spriteBatch.Draw(dog3, new Microsoft.Xna.Framework.Vector2(dog1.pos.X + 30, dog1.pos.Y - 7f), null, Microsoft.Xna.Framework.Color.White, dog1.leg1Rot, new Microsoft.Xna.Framework.Vector2(130, 76), 1f, 0, 1f);
+                                    spriteBatch.Draw(dog4, new Microsoft.Xna.Framework.Vector2(dog1.pos.X - 50, dog1.pos.Y - 13f), null, Microsoft.Xna.Framework.Color.White, dog1.leg2Rot, new Microsoft.Xna.Framework.Vector2(50, 70), 1f, 0, 1f);
+                                    spriteBatch.Draw(dog2, dog1.pos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
                                 }
                                 else
                                 {
                                     if (dog1.open > 30)
                                     {
-                                        spriteBatch.Draw(dogbgL, dog1.pos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
+                                        spriteBatch.Draw(dogbgL, dog1.pos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
                                         dog1.open += 1;
                                         if (dog1.open > 50)
                                         {
@@ -943,12 +943,12 @@ namespace ValvaRio
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(dogOpenL, dog1.pos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
+                                        spriteBatch.Draw(dogOpenL, dog1.pos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
                                         dog1.open += 1;
                                     }
-                                    spriteBatch.Draw(dog3L, new Microsoft.Xna.Framework.Vector2(dog1.pos.X - 55, dog1.pos.Y - 7f), null, Microsoft.Xna.Framework.Graphics.Color.White, dog1.leg1Rot, new Microsoft.Xna.Framework.Vector2(45, 76), 1f, 0, 1f);
-                                    spriteBatch.Draw(dog4L, new Microsoft.Xna.Framework.Vector2(dog1.pos.X + 30, dog1.pos.Y - 13f), null, Microsoft.Xna.Framework.Graphics.Color.White, dog1.leg2Rot, new Microsoft.Xna.Framework.Vector2(130, 70), 1f, 0, 1f);
-                                    spriteBatch.Draw(dog2L, dog1.pos, null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
+                                    spriteBatch.Draw(dog3L, new Microsoft.Xna.Framework.Vector2(dog1.pos.X - 55, dog1.pos.Y - 7f), null, Microsoft.Xna.Framework.Color.White, dog1.leg1Rot, new Microsoft.Xna.Framework.Vector2(45, 76), 1f, 0, 1f);
+                                    spriteBatch.Draw(dog4L, new Microsoft.Xna.Framework.Vector2(dog1.pos.X + 30, dog1.pos.Y - 13f), null, Microsoft.Xna.Framework.Color.White, dog1.leg2Rot, new Microsoft.Xna.Framework.Vector2(130, 70), 1f, 0, 1f);
+                                    spriteBatch.Draw(dog2L, dog1.pos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(dogbg.Width / 2, dogbg.Height / 2), 1f, 0, 1f);
                                 }
                             }
                         }
@@ -984,12 +984,12 @@ namespace ValvaRio
                             spriteBatch.Draw(rain, new Microsoft.Xna.Framework.Vector2(0f, rainPos), rainCol);
                             spriteBatch.Draw(rain, new Microsoft.Xna.Framework.Vector2(0f, rainPos - 720), rainCol);
                         }
-                        spriteBatch.Draw(HUDback, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
-                        spriteBatch.Draw(dial, new Microsoft.Xna.Framework.Vector2(178, 627), null, Microsoft.Xna.Framework.Graphics.Color.White, players[0].healthRot, new Microsoft.Xna.Framework.Vector2(42, 10), 1.0f, 0, 1f);
+                        spriteBatch.Draw(HUDback, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
+                        spriteBatch.Draw(dial, new Microsoft.Xna.Framework.Vector2(178, 627), null, Microsoft.Xna.Framework.Color.White, players[0].healthRot, new Microsoft.Xna.Framework.Vector2(42, 10), 1.0f, 0, 1f);
                         if (numPlayers == 2)
                         {
-                            spriteBatch.Draw(HUDback, new Microsoft.Xna.Framework.Vector2(930f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
-                            spriteBatch.Draw(dial, new Microsoft.Xna.Framework.Vector2(1108, 627), null, Microsoft.Xna.Framework.Graphics.Color.White, players[1].healthRot, new Microsoft.Xna.Framework.Vector2(42, 10), 1.0f, 0, 1f);
+                            spriteBatch.Draw(HUDback, new Microsoft.Xna.Framework.Vector2(930f, 0f), Microsoft.Xna.Framework.Color.White);
+                            spriteBatch.Draw(dial, new Microsoft.Xna.Framework.Vector2(1108, 627), null, Microsoft.Xna.Framework.Color.White, players[1].healthRot, new Microsoft.Xna.Framework.Vector2(42, 10), 1.0f, 0, 1f);
                         }
                         foreach (PowerUp neop in powerUp1)
                         {
@@ -1068,54 +1068,54 @@ namespace ValvaRio
                                 {
                                     if (neop.nextBullet[c] == 1)
                                     {
-                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 0)
                                     {
-                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 2)
                                     {
-                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 3)
                                     {
-                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 4)
                                     {
-                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 5)
                                     {
-                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                 }
                                 else
                                 {
                                     if (neop.nextBullet[c] == 1)
                                     {
-                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 0)
                                     {
-                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 2)
                                     {
-                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 3)
                                     {
-                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 4)
                                     {
-                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                     else if (neop.nextBullet[c] == 5)
                                     {
-                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Graphics.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                 }
                             }
@@ -1140,10 +1140,10 @@ namespace ValvaRio
                                 neop.healthRot = neop.health / 10.0f * 3.14159265f;
                             }
                         }
-                        spriteBatch.Draw(HUDfront, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(HUDfront, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         if (numPlayers == 2)
                         {
-                            spriteBatch.Draw(HUDfront, new Microsoft.Xna.Framework.Vector2(930f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(HUDfront, new Microsoft.Xna.Framework.Vector2(930f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (state == 1)
                         {
@@ -1172,7 +1172,7 @@ namespace ValvaRio
                                 }
                             }
                         }
-                        lineCol = Microsoft.Xna.Framework.Graphics.Color.White;
+                        lineCol = Microsoft.Xna.Framework.Color.White;
                         float alpha = 200 + deathLine - levels1[level - 1].line;
                         if (alpha > 255)
                         {
@@ -1227,14 +1227,14 @@ namespace ValvaRio
                         if (!win)
                         {
                             stringSize = font.MeasureString(viewScore.ToString());
-                            spriteBatch.DrawString(font2, viewScore.ToString(), scorePos, Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, scoreScale, 0, 1);
-                            spriteBatch.DrawString(font, viewScore.ToString(), scorePos, Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, scoreScale, 0, 1);
+                            spriteBatch.DrawString(font2, viewScore.ToString(), scorePos, Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, scoreScale, 0, 1);
+                            spriteBatch.DrawString(font, viewScore.ToString(), scorePos, Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, scoreScale, 0, 1);
                             if (!marathon)
                             {
                                 stringSize = new Microsoft.Xna.Framework.Vector2((float)((killed.ToString() + "/" + levels1[level - 1].target.ToString()).Length / 4), 0f);
                                 stringSize = font.MeasureString(killed.ToString() + "/" + levels1[level - 1].target.ToString());
-                                spriteBatch.DrawString(font2, killed.ToString() + "/" + levels1[level - 1].target.ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, 0.35f, 0, 1);
-                                spriteBatch.DrawString(font, killed.ToString() + "/" + levels1[level - 1].target.ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, 0.35f, 0, 1);
+                                spriteBatch.DrawString(font2, killed.ToString() + "/" + levels1[level - 1].target.ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.35f, 0, 1);
+                                spriteBatch.DrawString(font, killed.ToString() + "/" + levels1[level - 1].target.ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.35f, 0, 1);
                             }
                         }
                         if (scoreMulti > 1)
@@ -1247,12 +1247,12 @@ namespace ValvaRio
                     }
                     if (state == 2)
                     {
-                        spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         DrawMenu(1);
                     }
                     if (state == 3)
                     {
-                        spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         if (confirmOpt == 4)
                         {
                             DrawMenu(6);
@@ -1264,9 +1264,9 @@ namespace ValvaRio
                     }
                     if (state == 5 || state == 6 || state == 7)
                     {
-                        spriteBatch.Draw(showNewUnlock, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
-                        spriteBatch.DrawString(font2, "Congratulations!! You have unlocked:", new Microsoft.Xna.Framework.Vector2(128, 72), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.25f, 0, 1f);
-                        spriteBatch.DrawString(font, "Congratulations!! You have unlocked:", new Microsoft.Xna.Framework.Vector2(128, 72), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.25f, 0, 1f);
+                        spriteBatch.Draw(showNewUnlock, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
+                        spriteBatch.DrawString(font2, "Congratulations!! You have unlocked:", new Microsoft.Xna.Framework.Vector2(128, 72), Microsoft.Xna.Framework.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.25f, 0, 1f);
+                        spriteBatch.DrawString(font, "Congratulations!! You have unlocked:", new Microsoft.Xna.Framework.Vector2(128, 72), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.25f, 0, 1f);
                     }
                     if (state == 8)
                     {
@@ -1290,13 +1290,13 @@ namespace ValvaRio
                         else { unlockPos = -1280 * endGame; }
                         for (int c = 0; c < 3; c++)
                         {
-                            spriteBatch.Draw(gameEnd[c], new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * c), 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(gameEnd[c], new Microsoft.Xna.Framework.Vector2(unlockPos + (1280 * c), 0f), Microsoft.Xna.Framework.Color.White);
                         }
-                        spriteBatch.Draw(menCtrl3, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(menCtrl3, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                     }
                     if (state == 4)
                     {
-                        spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
 
                         if (win)
                         {
@@ -1304,27 +1304,27 @@ namespace ValvaRio
                             {
                                 if (score < totalScore)
                                 {
-                                    spriteBatch.DrawString(font2, "Time Bonus!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
-                                    spriteBatch.DrawString(font, "Time Bonus!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
+                                    spriteBatch.DrawString(font2, "Time Bonus!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
+                                    spriteBatch.DrawString(font, "Time Bonus!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
                                 }
                                 else
                                 {
                                     if (highScore)
                                     {
-                                        spriteBatch.DrawString(font2, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
-                                        spriteBatch.DrawString(font, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
+                                        spriteBatch.DrawString(font2, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
+                                        spriteBatch.DrawString(font, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
                                     }
                                     if (score > levels1[level - 1].gold)
                                     {
-                                        spriteBatch.Draw(gold, new Microsoft.Xna.Framework.Vector2(690f, 460f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                        spriteBatch.Draw(gold, new Microsoft.Xna.Framework.Vector2(690f, 460f), Microsoft.Xna.Framework.Color.White);
                                     }
                                     if (score > levels1[level - 1].silver)
                                     {
-                                        spriteBatch.Draw(silver, new Microsoft.Xna.Framework.Vector2(590f, 460f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                        spriteBatch.Draw(silver, new Microsoft.Xna.Framework.Vector2(590f, 460f), Microsoft.Xna.Framework.Color.White);
                                     }
                                     if (score > levels1[level - 1].bronze)
                                     {
-                                        spriteBatch.Draw(bronze, new Microsoft.Xna.Framework.Vector2(490f, 460f), Microsoft.Xna.Framework.Graphics.Color.White);
+                                        spriteBatch.Draw(bronze, new Microsoft.Xna.Framework.Vector2(490f, 460f), Microsoft.Xna.Framework.Color.White);
                                     }
                                 }
                             }
@@ -1332,8 +1332,8 @@ namespace ValvaRio
                             {
                                 if (highScore)
                                 {
-                                    spriteBatch.DrawString(font2, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
-                                    spriteBatch.DrawString(font, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
+                                    spriteBatch.DrawString(font2, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Color.IndianRed, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
+                                    spriteBatch.DrawString(font, "New HighScore!!", new Microsoft.Xna.Framework.Vector2(500f, 150f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0.5f, 0, 1f);
                                 }
                             }
                             if (scorePos.Y > 230f)
@@ -1345,8 +1345,8 @@ namespace ValvaRio
                                 scoreScale += 0.02f;
                             }
                             stringSize = font.MeasureString(score.ToString());
-                            spriteBatch.DrawString(font2, score.ToString(), scorePos, Microsoft.Xna.Framework.Graphics.Color.IndianRed, 0f, stringSize / 2, scoreScale, 0, 1);
-                            spriteBatch.DrawString(font, score.ToString(), scorePos, Microsoft.Xna.Framework.Graphics.Color.DarkKhaki, 0f, stringSize / 2, scoreScale, 0, 1);
+                            spriteBatch.DrawString(font2, score.ToString(), scorePos, Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, scoreScale, 0, 1);
+                            spriteBatch.DrawString(font, score.ToString(), scorePos, Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, scoreScale, 0, 1);
                             if (score == totalScore)
                             {
                                 if (marathon)
@@ -1391,7 +1391,7 @@ namespace ValvaRio
                     {
                         #region Custom Level
                         spriteBatch.Draw(sun, sunPos, sunCol);
-                        spriteBatch.Draw(back, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                        spriteBatch.Draw(back, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
 
                         #region Versus
                         if (customLevel1.baseLevel == 0)
@@ -1404,9 +1404,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 0.0f;
                             }
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
                         }
                         if (customLevel1.baseLevel == 1)
                         {
@@ -1418,9 +1418,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 6.28318530717958f;
                             }
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (customLevel1.baseLevel == 3)
                         {
@@ -1432,9 +1432,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 6.28318530717958f;
                             }
-                            spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Graphics.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
-                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                            spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
+                            spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (customLevel1.baseLevel == 5)
                         {
@@ -1460,7 +1460,7 @@ namespace ValvaRio
                                     bFountain = true;
                                 }
                             }
-                            fountainCol = Microsoft.Xna.Framework.Graphics.Color.White;
+                            fountainCol = Microsoft.Xna.Framework.Color.White;
                             fountainCol.A = (byte)randomize.Next(100, 200);
                             spriteBatch.Draw(fountain, new Microsoft.Xna.Framework.Rectangle(525, 150, 250, 300), new Microsoft.Xna.Framework.Rectangle((int)(sailsRot), 0, 250, 300), fountainCol, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 0, 1f);
                         }
@@ -1468,8 +1468,8 @@ namespace ValvaRio
                         {
                             clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
                             clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
-                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
-                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Graphics.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
+                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
+                            spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
                         }
                         #endregion
 
@@ -1513,56 +1513,56 @@ namespace ValvaRio
                             {
                                 colMenuPos.Y = graphics.GraphicsDevice.Viewport.Height - 200;
                             }
-                            spriteBatch.Draw(colourMenu, colMenuPos, Microsoft.Xna.Framework.Graphics.Color.White);
-                            spriteBatch.Draw(sample, colMenuPos, new Microsoft.Xna.Framework.Graphics.Color((byte)red, (byte)green, (byte)blue, (byte)255));
+                            spriteBatch.Draw(colourMenu, colMenuPos, Microsoft.Xna.Framework.Color.White);
+                            spriteBatch.Draw(sample, colMenuPos, new Microsoft.Xna.Framework.Color((byte)red, (byte)green, (byte)blue, (byte)255));
                             if (select == 1)
                             {
-                                spriteBatch.Draw(sliderR, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + red / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(sliderR, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + red / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(sliderR, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + red / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Graphics.Color.Black);
+                                spriteBatch.Draw(sliderR, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + red / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Color.Black);
                             }
                             if (select == 2)
                             {
-                                spriteBatch.Draw(sliderG, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + green / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(sliderG, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + green / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(sliderG, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + green / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Graphics.Color.Black);
+                                spriteBatch.Draw(sliderG, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + green / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Color.Black);
                             }
                             if (select == 3)
                             {
-                                spriteBatch.Draw(sliderB, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + blue / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(sliderB, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + blue / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(sliderB, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + blue / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Graphics.Color.Black);
+                                spriteBatch.Draw(sliderB, new Microsoft.Xna.Framework.Vector2(colMenuPos.X + blue / 255f * 140, colMenuPos.Y), Microsoft.Xna.Framework.Color.Black);
                             }
                             if (select == 4)
                             {
-                                spriteBatch.Draw(OK, colMenuPos, Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(OK, colMenuPos, Microsoft.Xna.Framework.Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(OK, colMenuPos, Microsoft.Xna.Framework.Graphics.Color.Black);
+                                spriteBatch.Draw(OK, colMenuPos, Microsoft.Xna.Framework.Color.Black);
                             }
                             if (select == 5)
                             {
-                                spriteBatch.Draw(cancel, colMenuPos, Microsoft.Xna.Framework.Graphics.Color.White);
+                                spriteBatch.Draw(cancel, colMenuPos, Microsoft.Xna.Framework.Color.White);
                             }
                             else
                             {
-                                spriteBatch.Draw(cancel, colMenuPos, Microsoft.Xna.Framework.Graphics.Color.Black);
+                                spriteBatch.Draw(cancel, colMenuPos, Microsoft.Xna.Framework.Color.Black);
                             }
                         }
                         #endregion
                     }
-                    spriteBatch.Draw(edCtrl, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                    spriteBatch.Draw(edCtrl, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                 }
                 if (state == 11)
                 {
-                    spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.Color.White);
+                    spriteBatch.Draw(black, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                     DrawMenu(8);
                 }
 
@@ -1571,7 +1571,7 @@ namespace ValvaRio
                     if (framerate)
                     {
                         byte sepiaA = (byte)randomize.Next(70, 120);
-                        sepiaCol = new Microsoft.Xna.Framework.Graphics.Color((byte)255, (byte)255, (byte)255, sepiaA);
+                        sepiaCol = new Microsoft.Xna.Framework.Color((byte)255, (byte)255, (byte)255, sepiaA);
                         sepia = randomize.Next(0, 8);
                         framerate = false;
                     }

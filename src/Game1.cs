@@ -290,19 +290,19 @@ namespace ValvaRio
 
             if (colbox.Top >= 0 && colbox.Left >= 0 && colbox.Bottom <= 720 && colbox.Right <= 1280)
             {//No draw off screen error
-                colRT = new RenderTarget2D(GraphicsDevice, colbox.Width, colbox.Height, 1, SurfaceFormat.Color);
-                graphics.GraphicsDevice.SetRenderTarget(0, colRT);
+                colRT = new RenderTarget2D(GraphicsDevice, colbox.Width, colbox.Height);
+                graphics.GraphicsDevice.SetRenderTarget(colRT);
 
-                graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.TransparentBlack, 0, 0);//Fill w/ nothing
+                graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.Transparent, 0, 0);//Fill w/ nothing
 
                 spriteBatch.Begin();
                 spriteBatch.Draw(bg, new Rectangle(0, 0, colRT.Width, colRT.Height), colbox,
                     Color.White, 0, new Vector2(0, 0), SpriteEffects.None, .5f);
 
                 spriteBatch.End();
-                graphics.GraphicsDevice.SetRenderTarget(0, null);
+                graphics.GraphicsDevice.SetRenderTarget(null);
 
-                colTex = colRT.GetTexture();
+                colTex = colRT;
                 int texSize = colTex.Width * colTex.Height;
                 Color[] colorCol = new Color[texSize];
                 colTex.GetData(0, null, colorCol, 0, texSize);//Get the pixel data
@@ -311,7 +311,7 @@ namespace ValvaRio
                 {
                     foreach (Color col in colorCol)
                     {
-                        if (col != Color.TransparentBlack)//Something here
+                        if (col != Color.Transparent)//Something here
                         {
                             collided = true; //Stop comparing and exit
                             break;
@@ -335,7 +335,7 @@ namespace ValvaRio
                 {
                     for (int i = texSize - 1; i >= 0; i--) //Compare pixel data
                     {
-                        if (colorCol[i] != Color.TransparentBlack)//Something here
+                        if (colorCol[i] != Color.Transparent)//Something here
                         {
                             collided = true; //Stop comparing and exit
                             break;

@@ -279,7 +279,7 @@ namespace ValvaRio
                     this.players[0].nextBullet[j] = this.randomize.Next(0, this.levels1[this.level - 1].bTypes + 1);
                 }
             }
-            this.smokeCol = Microsoft.Xna.Framework.Graphics.Color.White;
+            this.smokeCol = Microsoft.Xna.Framework.Color.White;
             this.bg = new Microsoft.Xna.Framework.Graphics.Texture2D(base.GraphicsDevice, 100, 100);
             this.back = new Microsoft.Xna.Framework.Graphics.Texture2D(base.GraphicsDevice, 100, 100);
             this.back2 = new Microsoft.Xna.Framework.Graphics.Texture2D(base.GraphicsDevice, 100, 100);
@@ -388,22 +388,22 @@ namespace ValvaRio
             this.rainPos = 0f;
             this.sunPos.X = (float)this.randomize.Next(1280);
             this.sunPos.Y = (float)this.randomize.Next(300);
-            this.sunCol = Microsoft.Xna.Framework.Graphics.Color.White;
+            this.sunCol = Microsoft.Xna.Framework.Color.White;
             this.sunCol.A = (byte)this.sunA;
-            this.rainCol = Microsoft.Xna.Framework.Graphics.Color.White;
+            this.rainCol = Microsoft.Xna.Framework.Color.White;
             this.rainCol.A = (byte)this.rainA;
             this.wind.X = (float)this.randomize.Next(-10, 10) / 50f;
             this.wind.Y = (float)this.randomize.Next(-10, 10) / 200f;
             if (this.rainy)
             {
-                this.skyCol = new Microsoft.Xna.Framework.Graphics.Color(80, 100, 120, 255);
+                this.skyCol = new Microsoft.Xna.Framework.Color(80, 100, 120, 255);
                 this.skyCol2.R = (byte)this.randomize.Next(80, 100);
                 this.skyCol2.G = (byte)this.randomize.Next(90, 110);
                 this.skyCol2.B = (byte)this.randomize.Next(110, 130);
             }
             else
             {
-                this.skyCol = new Microsoft.Xna.Framework.Graphics.Color(130, 170, 240, 255);
+                this.skyCol = new Microsoft.Xna.Framework.Color(130, 170, 240, 255);
                 this.skyCol2.R = (byte)this.randomize.Next(80, 140);
                 this.skyCol2.G = (byte)this.randomize.Next(140, 200);
                 this.skyCol2.B = (byte)this.randomize.Next(200, 255);

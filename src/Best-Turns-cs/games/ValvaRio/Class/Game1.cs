@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace ValvaRio
@@ -426,9 +425,9 @@ namespace ValvaRio
 
         private Texture2D shapeToRT()
         {
-            drawing = new RenderTarget2D(GraphicsDevice, 1280, 720, 1, SurfaceFormat.Color);
-            graphics.GraphicsDevice.SetRenderTarget(0, drawing);
-            graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.TransparentBlack, 1f, 0);
+            drawing = new RenderTarget2D(GraphicsDevice, 1280, 720);
+            graphics.GraphicsDevice.SetRenderTarget(drawing);
+            graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.Transparent, 1f, 0);
 
             spriteBatch.Begin();
             foreach (Shapes x in drawing1)
@@ -437,9 +436,9 @@ namespace ValvaRio
             }
             spriteBatch.End();
 
-            graphics.GraphicsDevice.SetRenderTarget(0, null);
+            graphics.GraphicsDevice.SetRenderTarget(null);
 
-            return drawing.GetTexture();
+            return drawing;
         }
         /// <summary>
         /// Allows the game to perform any initialization it needs to before starting to run.
@@ -460,7 +459,7 @@ namespace ValvaRio
             soundBank = new SoundBank(engine, @"Content\Sound Bank.xsb");
             waveBank = new WaveBank(engine, @"Content\Wave Bank.xwb");
            
-            bwRT = new RenderTarget2D(GraphicsDevice, 290, 310, 1, SurfaceFormat.Color);
+            bwRT = new RenderTarget2D(GraphicsDevice, 290, 310);
             b_avRT2 = false;
 
             Microsoft.Xna.Framework.Media.MediaPlayer.IsRepeating = true;

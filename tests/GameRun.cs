@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Storage;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ValvaRio.Tests
+{
+    // Runs the real game as Program.Main does, with the pad stand-in playing a script, until the
+    // script runs out or the game exits; the script may set the game's fields as it goes. MonoGame
+    // takes the first thread that runs a game for its own, so every game runs on that one thread; and it
+    // keeps the GL entry points of the first game, so the GL libraries stay loaded between games.
+    static class GameRun
+    {
+        static BlockingCollection<Action> games = new BlockingCollection<Action>();
+
+        static GameRun()
+        {
+            NativeLibrary.Load("libGL.so.1");
+            NativeLibrary.Load("libEGL.so.1");
+            Thread thread = new Thread(() =>
+            {
+                foreach (Action run in games.GetConsumingEnumerable())
+                    run();
+            });
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        public static Game1 Play(Func<Game1, IEnumerable<string>> script)
+        {
+            Game1 game = null;
+            ExceptionDispatchInfo error = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            games.Add(() =>
+            {
+                try
+                {
+                    game = new Game1();
+                    game.Components.Add(new VirtualPad(game, script(game)));
+                    game.Run();
+                }
+                catch (Exception e)
+                {
+                    error = ExceptionDispatchInfo.Capture(e);
+                }
+                finally
+                {
+                    if (game != null)
+                        game.Dispose();
+                    done.Set();
+                }
+            });
+            done.Wait();
+            if (error != null)
+                error.Throw();
+            return game;
+        }
+
+        public static T Get<T>(this Game1 game, string name)
+        {
+            return (T)Field(name).GetValue(game);
+        }
+
+        public static void Set(this Game1 game, string name, object value)
+        {
+            Field(name).SetValue(game, value);
+        }
+
+        static FieldInfo Field(string name)
+        {
+            FieldInfo field = typeof(Game1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (field == null)
+                throw new ArgumentException("Game1 has no field " + name);
+            return field;
+        }
+    }
+
+    // The game as a player gets it: a trial, with its storage device in a folder of the test's own.
+    public class TrialGame : IDisposable
+    {
+        protected string storage = Directory.CreateTempSubdirectory("valvario").FullName;
+        protected StringWriter console = new StringWriter();
+        TextWriter stdout = Console.Out;
+
+        public TrialGame()
+        {
+            StorageDevice.RootPath = storage;
+            Console.SetOut(console);
+        }
+
+        public void Dispose()
+        {
+            Guide.SimulateTrialMode = true;
+            Console.SetOut(stdout);
+            Directory.Delete(storage, true);
+        }
+    }
+
+    // The full game: only tests switch the trial off.
+    public class FullGame : TrialGame
+    {
+        public FullGame()
+        {
+            Guide.SimulateTrialMode = false;
+        }
+    }
+}

@@ -64,6 +64,31 @@ namespace ValvaRio.Tests
             return game;
         }
 
+        // From the title screen: Start, then Play, and the car lands on level one.
+        public static IEnumerable<string> PlayLevelOne(Game1 game)
+        {
+            yield return "Start";
+            yield return "A";
+            yield return "wait 150";
+        }
+
+        // Fires a bomb from car one and puts it on an enemy on screen while the rows stop to score,
+        // as they do every few seconds of play: the enemy explodes with those beside it.
+        public static IEnumerable<string> BombAnEnemy(Game1 game)
+        {
+            Predicate<Enemy> onScreen = e => e.type >= 0 && e.viewPos.Y > 0;
+            while (!Array.Exists(game.Get<Enemy[]>("enemies1"), onScreen))
+                yield return "wait 5";
+            game.Get<Player[]>("players")[0].nextBullet[3] = 0;
+            yield return "RT 1";
+            yield return "wait 1";
+            yield return "RT 0";
+            Bullet[] bullets = game.Get<Bullet[]>("bullets1");
+            bullets[bullets.Length - 1].pos = Array.Find(game.Get<Enemy[]>("enemies1"), onScreen).viewPos;
+            game.Set("scoring", 0f);
+            yield return "wait 10";
+        }
+
         public static T Get<T>(this Game1 game, string name)
         {
             return (T)Field(name).GetValue(game);

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Xunit;
+
+namespace ValvaRio.Tests
+{
+    // What a player can do before buying, each job driven through the pad on the real game.
+    public class TrialTests : TrialGame
+    {
+        const string NoPurchase = "Please use an Xbox Live enabled Gamertag to purchase content";
+
+        [Fact]
+        public void TitleOpensTheTrialMenuForThePadThatPressedStart()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "4 Start";
+                seen.Add(game.Get<int>("state") + " pad " + game.Get<int>("pad") + ": " + string.Join(", ", game.Get<Menu[]>("menus")[0].text));
+                yield return "4 Down";
+                yield return "4 Down";
+                yield return "4 Up";
+                seen.Add("select " + game.Get<int>("select"));
+                yield return "4 Start";
+                seen.Add("menu " + game.Get<int>("menuNum"));
+                yield return "4 B";
+                seen.Add("menu " + game.Get<int>("menuNum"));
+                yield return "4 Back";
+                seen.Add("state " + game.Get<int>("state"));
+                yield return "wait 10";
+            }
+            Game1 played = GameRun.Play(Script);
+
+            Assert.Equal(new[] { "0 pad 4: Play, Unlockables, Instructions, Quit, Buy Full Game", "select 1", "menu 2", "menu 0", "state -1" }, seen);
+            Assert.False(played.Get<bool>("buypls"));
+        }
+
+        [Fact]
+        public void InstructionsTurnThreePagesAndGoBack()
+        {
+            List<int> pages = new List<int>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "Down";
+                yield return "Down";
+                foreach (string command in new[] { "A", "Right", "Right", "Right", "Left", "B" })
+                {
+                    yield return command;
+                    pages.Add(game.Get<int>("menuNum"));
+                }
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { 3, 4, 5, 5, 4, 0 }, pages);
+        }
+
+        [Fact]
+        public void UnlockablesTurnThroughTheTenAndNoneCanBeChosen()
+        {
+            List<int> shown = new List<int>();
+            Game1 played = GameRun.Play(Script);
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "Down";
+                yield return "A";
+                for (int i = 0; i < 10; i++)
+                {
+                    yield return "A";
+                    shown.Add(game.Get<int>("unlockNum") * 10 + game.Get<int>("menuNum"));
+                    yield return "Right";
+                }
+                yield return "Left";
+                shown.Add(game.Get<int>("unlockNum"));
+            }
+
+            Assert.Equal(new[] { 12, 22, 32, 42, 52, 62, 72, 82, 92, 102, 9 }, shown);
+            Assert.Equal(0, played.Get<int>("state"));
+            Assert.False(played.Get<bool>("fastCar") || played.Get<bool>("film") || played.Get<bool>("marathon"));
+        }
+
+        [Fact]
+        public void QuitAsksAndNoReturnsToTheMenuWhileYesOpensTheBuyScreen()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                for (int i = 0; i < 2; i++)
+                {
+                    if (i == 0)
+                        yield return "Down";
+                    yield return "Down";
+                    yield return "Down";
+                    yield return "A";
+                    seen.Add(game.Get<Menu[]>("menus")[2].title + " " + game.Get<int>("state") + " " + game.Get<int>("select"));
+                    if (i == 1)
+                        yield return "Up";
+                    yield return "A";
+                    seen.Add(game.Get<int>("state") + " " + game.Get<int>("menuNum") + " " + game.Get<bool>("buypls"));
+                }
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "Are You Sure 3 1", "0 0 False", "Are You Sure 3 1", "3 0 True" }, seen);
+        }
+
+        [Fact]
+        public void BuyingAsksTheMarketplaceWhichRefusesAndBOnTheBuyScreenEndsTheGame()
+        {
+            List<string> seen = new List<string>();
+            bool afterB = false;
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "Up";
+                yield return "A";
+                seen.Add(game.Get<int>("state") + " " + console.ToString().Contains(NoPurchase));
+                yield return "Up";
+                yield return "A";
+                yield return "Up";
+                yield return "A";
+                seen.Add("buy " + game.Get<bool>("buypls"));
+                int asked = console.ToString().Split(NoPurchase).Length;
+                yield return "A";
+                seen.Add("asked again " + (console.ToString().Split(NoPurchase).Length > asked) + " " + game.Get<bool>("buypls"));
+                yield return "B";
+                afterB = true;
+                yield return "wait 10";
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "0 True", "buy True", "asked again True True" }, seen);
+            Assert.True(Guide.IsTrialMode);
+            Assert.False(afterB);
+        }
+
+        [Fact]
+        public void PlayLevelOneDrivesJumpsFiresKillsAndHurries()
+        {
+            List<string> seen = new List<string>();
+            Game1 played = GameRun.Play(Script);
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in GameRun.PlayLevelOne(game))
+                    yield return command;
+                Player car = game.Get<Player[]>("players")[0];
+                float ground = car.posY;
+                yield return "LX 1";
+                yield return "wait 40";
+                yield return "LX 0";
+                seen.Add("drove " + (car.posX > 700));
+                yield return "A";
+                seen.Add("jumped " + (car.posY < ground - 5));
+                yield return "wait 60";
+                yield return "RT 1";
+                yield return "wait 1";
+                yield return "RT 0";
+                Bullet bullet = game.Get<Bullet[]>("bullets1")[0];
+                seen.Add("fired " + game.Get<int>("numBullets") + " " + (Math.Abs(bullet.pos.X - car.posX) < 60 && bullet.pos.Y < car.posY));
+                yield return "wait 5";
+                foreach (string command in GameRun.BombAnEnemy(game))
+                    yield return command;
+                seen.Add("killed " + (game.Get<int>("killed") > 0) + " " + (game.Get<int>("score") >= 1000));
+                yield return "Y 1";
+                yield return "wait 2";
+                seen.Add("hurried " + game.Get<bool>("spedUp") + " " + game.Get<Level[]>("levels1")[0].enSpeed);
+                yield return "Y 0";
+                yield return "wait 2";
+                seen.Add("hurried " + game.Get<bool>("spedUp") + " " + game.Get<Level[]>("levels1")[0].enSpeed);
+            }
+
+            Assert.Equal(new[] { "drove True", "jumped True", "fired 1 True", "killed True True", "hurried True 4", "hurried False 0.5" }, seen);
+            Assert.Equal(1, played.Get<int>("level"));
+        }
+
+        [Fact]
+        public void PauseResumesRestartsTogglesMusicAndQuitsToTheMenu()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in GameRun.PlayLevelOne(game))
+                    yield return command;
+                yield return "Start";
+                seen.Add(game.Get<Menu[]>("menus")[1].title + " " + game.Get<int>("state"));
+                yield return "A";
+                seen.Add("resumed " + game.Get<int>("state"));
+                game.Set("score", 5000);
+                yield return "Start";
+                yield return "Down";
+                yield return "A";
+                seen.Add(game.Get<int>("state") + " " + game.Get<int>("select"));
+                yield return "Up";
+                yield return "A";
+                seen.Add("restarted " + game.Get<int>("state") + " " + game.Get<int>("score"));
+                yield return "Start";
+                yield return "Down";
+                yield return "Down";
+                yield return "Down";
+                yield return "A";
+                seen.Add("music " + game.Get<Save>("saveData1").music);
+                yield return "Right";
+                seen.Add("music " + game.Get<Save>("saveData1").music);
+                yield return "Up";
+                yield return "A";
+                yield return "Up";
+                yield return "A";
+                seen.Add("quit " + game.Get<int>("state") + " " + game.Get<int>("menuNum"));
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "Paused 2", "resumed 1", "3 1", "restarted 1 0", "music False", "music True", "quit 0 0" }, seen);
+        }
+
+        [Fact]
+        public void SecondPlayerJoinsWithStartOnAnotherPadThenDrivesAndFires()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in GameRun.PlayLevelOne(game))
+                    yield return command;
+                yield return "2 Start";
+                Player[] players = game.Get<Player[]>("players");
+                seen.Add(players.Length + " " + game.Get<int>("numPlayers") + " pad " + game.Get<int>("pad2") + " state " + game.Get<int>("state"));
+                yield return "wait 100";
+                float x = players[1].posX;
+                yield return "2 LX -1";
+                yield return "wait 30";
+                yield return "2 LX 0";
+                seen.Add("drove " + (players[1].posX < x - 20) + " " + (Math.Abs(players[0].posX - 640) < 1));
+                yield return "2 RT 1";
+                yield return "wait 1";
+                yield return "2 RT 0";
+                Bullet bullet = game.Get<Bullet[]>("bullets1")[0];
+                seen.Add("fired " + game.Get<int>("numBullets") + " " + (Math.Abs(bullet.pos.X - players[1].posX) < 60));
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "2 2 pad 2 state 1", "drove True True", "fired 1 True" }, seen);
+        }
+    }
+}

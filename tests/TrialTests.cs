@@ -244,5 +244,115 @@ namespace ValvaRio.Tests
 
             Assert.Equal(new[] { "2 2 pad 2 state 1", "drove True True", "fired 1 True" }, seen);
         }
+        [Fact]
+        public void PowerUpFromThePlaneIsKnockedDownCollectedAndUsed()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in GameRun.PlayLevelOne(game))
+                    yield return command;
+                Player car = game.Get<Player[]>("players")[0];
+                // The plane comes now and then at random; in the trial it brings the dog, or health for a hurt car.
+                PowerUp dog;
+                do
+                    dog = new PowerUp(car.posY, game.Get<bool[]>("pu"));
+                while (dog.state != 1);
+                seen.Add("brings " + dog.type);
+                while (dog.type != 4)
+                    dog = new PowerUp(car.posY, game.Get<bool[]>("pu"));
+                game.Get<PowerUp[]>("powerUp1")[0] = dog;
+                yield return "wait 20";
+                yield return "RT 1";
+                yield return "wait 1";
+                yield return "RT 0";
+                Bullet[] bullets = game.Get<Bullet[]>("bullets1");
+                bullets[bullets.Length - 1].pos = dog.pos;
+                yield return "wait 2";
+                seen.Add("knocked down " + dog.state);
+                yield return "wait 10";
+                car.posX = dog.pos.X - 20;
+                for (int frames = 0; dog.state == 2 && frames < 200; frames++)
+                    yield return "wait 1";
+                seen.Add("collected " + dog.state);
+                yield return "LT 1";
+                yield return "wait 2";
+                yield return "LT 0";
+                seen.Add("used " + dog.state + " " + (game.Get<Dog>("dog1") != null));
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "brings 4", "knocked down 2", "collected 3", "used 4 True" }, seen);
+        }
+
+        [Fact]
+        public void GameOverWhenHealthIsGoneOffersRetryAndMainMenu()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in GameRun.PlayLevelOne(game))
+                    yield return command;
+                for (int i = 0; i < 2; i++)
+                {
+                    Player car = game.Get<Player[]>("players")[0];
+                    car.health = 1;
+                    yield return "wait 40";
+                    game.Get<Missile[]>("missile1")[0].pos = new Vector2(car.posX + 20, car.posY - 20);
+                    yield return "wait 2";
+                    seen.Add(game.Get<Menu[]>("menus")[4].title + " " + game.Get<int>("state") + " " + game.Get<bool>("win") + " " + car.health);
+                    if (i == 1)
+                        yield return "Down";
+                    yield return "A";
+                    seen.Add(game.Get<int>("state") + " " + game.Get<Player[]>("players")[0].health);
+                }
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "Game Over 4 False 0", "1 10", "Game Over 4 False 0", "0 10" }, seen);
+        }
+
+        [Fact]
+        public void LevelWonCountsTheScoreUpThenRetryMainMenuAndNextLevelToTheBuyScreen()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Win(Game1 game)
+            {
+                game.Set("killed", game.Get<Level[]>("levels1")[0].target - 1);
+                game.Set("gameTimer", 190f);
+                foreach (string command in GameRun.BombAnEnemy(game))
+                    yield return command;
+                int counted = 0;
+                seen.Add("counting " + (game.Get<int>("score") < game.Get<int>("totalScore")));
+                while (game.Get<int>("score") != game.Get<int>("totalScore") && counted++ < 100)
+                    yield return "wait 1";
+                seen.Add("won " + game.Get<int>("state") + " " + game.Get<bool>("win") + " " + (game.Get<int>("score") > 0));
+            }
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in GameRun.PlayLevelOne(game))
+                    yield return command;
+                foreach (string command in Win(game))
+                    yield return command;
+                yield return "Down";
+                yield return "A";
+                seen.Add("retry " + game.Get<int>("state") + " " + game.Get<int>("killed"));
+                foreach (string command in Win(game))
+                    yield return command;
+                yield return "Down";
+                yield return "A";
+                seen.Add("menu " + game.Get<int>("state"));
+                yield return "Up";
+                yield return "Up";
+                yield return "A";
+                foreach (string command in Win(game))
+                    yield return command;
+                yield return "A";
+                seen.Add("buy " + game.Get<bool>("buypls") + " " + game.Get<int>("level"));
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "counting True", "won 4 True True", "retry 1 0", "counting True", "won 4 True True", "menu 0", "counting True", "won 4 True True", "buy True 1" }, seen);
+        }
     }
 }

@@ -2562,7 +2562,7 @@ namespace ValvaRio
 
                                         if (invader == false)
                                         {
-                                            if (totalScore > saveData1.score[level - 1])
+                                            if (totalScore > saveData1.mscore[level - 1])
                                             {
                                                 saveData1.mscore[level - 1] = totalScore;
                                                 highScore = true;
@@ -2571,7 +2571,7 @@ namespace ValvaRio
                                         }
                                         else
                                         {
-                                            if (totalScore > saveData1.score[level - 1])
+                                            if (totalScore > saveData1.iscore[level - 1])
                                             {
                                                 saveData1.iscore[level - 1] = totalScore;
                                                 highScore = true;
@@ -2596,7 +2596,7 @@ namespace ValvaRio
 
                                         if (invader == false)
                                         {
-                                            if (totalScore > saveData1.score[level - 1])
+                                            if (totalScore > saveData1.mscore[level - 1])
                                             {
                                                 saveData1.mscore[level - 1] = totalScore;
                                                 highScore = true;
@@ -2605,7 +2605,7 @@ namespace ValvaRio
                                         }
                                         else
                                         {
-                                            if (totalScore > saveData1.score[level - 1])
+                                            if (totalScore > saveData1.iscore[level - 1])
                                             {
                                                 saveData1.iscore[level - 1] = totalScore;
                                                 highScore = true;

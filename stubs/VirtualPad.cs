@@ -31,6 +31,10 @@ namespace ValvaRio
         static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
         [DllImport(SDL)]
         static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+        [DllImport(SDL)]
+        static extern byte SDL_JoystickGetButton(IntPtr joystick, int button);
+        [DllImport(SDL)]
+        static extern short SDL_JoystickGetAxis(IntPtr joystick, int axis);
 
         static readonly string[] Buttons = { "A", "B", "X", "Y", "Back", "Guide", "Start", "LS", "RS", "LB", "RB", "Up", "Down", "Left", "Right" };
         static readonly string[] Axes = { "LX", "LY", "RX", "RY", "LT", "RT" };
@@ -41,6 +45,9 @@ namespace ValvaRio
         int frames;
         IntPtr tapPad;
         int tapped = -1;
+        IntPtr changed;
+        int changedButton = -1, changedAxis = -1;
+        short changedValue;
 
         public VirtualPad(Game game, IEnumerable<string> commands) : base(game)
         {
@@ -65,15 +72,46 @@ namespace ValvaRio
             }
         }
 
+        // A change reaches the game when SDL next pumps its events, which MonoGame may do only once
+        // for several frames: frames count, and commands go on, from the frame that sees it.
+        bool Seen()
+        {
+            if (changedButton >= 0 && SDL_JoystickGetButton(changed, changedButton) != changedValue)
+                return false;
+            if (changedAxis >= 0 && SDL_JoystickGetAxis(changed, changedAxis) != changedValue)
+                return false;
+            changedButton = -1;
+            changedAxis = -1;
+            return true;
+        }
+
+        void SetButton(IntPtr joystick, int button, byte value)
+        {
+            SDL_JoystickSetVirtualButton(joystick, button, value);
+            changed = joystick;
+            changedButton = button;
+            changedValue = value;
+        }
+
+        void SetAxis(IntPtr joystick, int axis, short value)
+        {
+            SDL_JoystickSetVirtualAxis(joystick, axis, value);
+            changed = joystick;
+            changedAxis = axis;
+            changedValue = value;
+        }
+
         public override void Update(GameTime gameTime)
         {
+            if (!Seen())
+                return;
             if (frames > 0)
                 frames--;
-            while (frames == 0)
+            while (frames == 0 && Seen())
             {
                 if (tapped >= 0)
                 {
-                    SDL_JoystickSetVirtualButton(tapPad, tapped, 0);
+                    SetButton(tapPad, tapped, 0);
                     tapped = -1;
                     frames = TapFrames;
                 }
@@ -87,7 +125,6 @@ namespace ValvaRio
                     break;
                 }
             }
-            base.Update(gameTime);
         }
 
         void Run(string command)
@@ -111,21 +148,21 @@ namespace ValvaRio
             }
             else if (button >= 0 && words.Length == 1)
             {
-                SDL_JoystickSetVirtualButton(joystick, button, 1);
+                SetButton(joystick, button, 1);
                 tapPad = joystick;
                 tapped = button;
                 frames = TapFrames;
             }
             else if (button >= 0 && words.Length == 2)
             {
-                SDL_JoystickSetVirtualButton(joystick, button, (byte)int.Parse(words[1]));
+                SetButton(joystick, button, byte.Parse(words[1]));
             }
             else if (axis >= 0 && words.Length == 2)
             {
                 float value = float.Parse(words[1], CultureInfo.InvariantCulture);
                 if (axis == 1 || axis == 3)
                     value = -value;
-                SDL_JoystickSetVirtualAxis(joystick, axis, (short)MathHelper.Clamp(value * 32767, -32768, 32767));
+                SetAxis(joystick, axis, (short)MathHelper.Clamp(value * 32767, -32768, 32767));
             }
             else
             {

@@ -89,6 +89,19 @@ namespace ValvaRio.Tests
             yield return "wait 10";
         }
 
+        // Sets the kills one short of the level's target, close to its time bonus, bombs the last one
+        // and lets the score count up to its total.
+        public static IEnumerable<string> WinLevel(Game1 game)
+        {
+            Level level = game.Get<Level[]>("levels1")[game.Get<int>("level") - 1];
+            game.Set("killed", level.target - 1);
+            game.Set("gameTimer", level.TT - 10);
+            foreach (string command in BombAnEnemy(game))
+                yield return command;
+            for (int frames = 0; game.Get<int>("score") != game.Get<int>("totalScore") && frames < 100; frames++)
+                yield return "wait 1";
+        }
+
         public static T Get<T>(this Game1 game, string name)
         {
             return (T)Field(name).GetValue(game);

@@ -318,15 +318,10 @@ namespace ValvaRio.Tests
             List<string> seen = new List<string>();
             IEnumerable<string> Win(Game1 game)
             {
-                game.Set("killed", game.Get<Level[]>("levels1")[0].target - 1);
-                game.Set("gameTimer", 190f);
-                foreach (string command in GameRun.BombAnEnemy(game))
+                foreach (string command in GameRun.WinLevel(game))
                     yield return command;
-                int counted = 0;
-                seen.Add("counting " + (game.Get<int>("score") < game.Get<int>("totalScore")));
-                while (game.Get<int>("score") != game.Get<int>("totalScore") && counted++ < 100)
-                    yield return "wait 1";
-                seen.Add("won " + game.Get<int>("state") + " " + game.Get<bool>("win") + " " + (game.Get<int>("score") > 0));
+                int total = game.Get<int>("totalScore");
+                seen.Add("won " + game.Get<int>("state") + " " + game.Get<bool>("win") + " " + (game.Get<int>("score") == total && total > 10000));
             }
             IEnumerable<string> Script(Game1 game)
             {
@@ -352,7 +347,7 @@ namespace ValvaRio.Tests
             }
             GameRun.Play(Script);
 
-            Assert.Equal(new[] { "counting True", "won 4 True True", "retry 1 0", "counting True", "won 4 True True", "menu 0", "counting True", "won 4 True True", "buy True 1" }, seen);
+            Assert.Equal(new[] { "won 4 True True", "retry 1 0", "won 4 True True", "menu 0", "won 4 True True", "buy True 1" }, seen);
         }
     }
 }

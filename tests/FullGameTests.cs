@@ -31,6 +31,11 @@ namespace ValvaRio.Tests
             return Enumerable.Repeat(button, times);
         }
 
+        static IEnumerable<string> Push(string stick, string value, int frames)
+        {
+            return new[] { stick + " " + value, "wait " + frames, stick + " 0", "wait 3" };
+        }
+
         [Fact]
         public void ProgressLoadsWhenTheMenuOpensAndHighScoresAndQuittingFromPauseSaveIt()
         {
@@ -136,6 +141,142 @@ namespace ValvaRio.Tests
 
             Assert.Equal(new[] { "True True True", "level 10" }, seen);
             Assert.False(File.Exists(Path.Combine(storage, "The_Lords_Personal_Data", "savefile")));
+        }
+
+        [Fact]
+        public void NextLevelGoesOnAndANewBronzeShowsItsUnlockFirst()
+        {
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "A";
+                yield return "A";
+                foreach (string command in GameRun.WinLevel(game))
+                    yield return command;
+                yield return "A";
+                seen.Add("next " + game.Get<int>("state") + " " + game.Get<int>("level"));
+                for (int i = 0; i < 2; i++)
+                {
+                    game.Set("score", game.Get<Level[]>("levels1")[game.Get<int>("level") - 1].bronze);
+                    foreach (string command in GameRun.WinLevel(game))
+                        yield return command;
+                    if (i == 1)
+                    {
+                        yield return "Down";
+                        yield return "Down";
+                    }
+                    yield return "A";
+                    seen.Add("unlock " + game.Get<int>("state") + " " + (game.Get<Texture2D>("showNewUnlock") == game.Get<Texture2D[]>("unlock2")[1 + i]));
+                    yield return "A";
+                    seen.Add(game.Get<int>("state") + " " + game.Get<int>("level"));
+                }
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "next 1 2", "unlock 5 True", "1 3", "unlock 6 True", "0 3" }, seen);
+            Assert.True(OnDevice().score[2] >= 100000);
+        }
+
+        [Fact]
+        public void AfterLevelTenTheEndingPagesTurnAndBGoesBackToTheMenu()
+        {
+            Saved(1, 1, 1, 1, 1, 1, 1, 1, 1).SaveData(new StorageDevice());
+            List<int> pages = new List<int>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "A";
+                foreach (string command in Taps("Right", 9))
+                    yield return command;
+                yield return "A";
+                pages.Add(game.Get<int>("level"));
+                foreach (string command in GameRun.WinLevel(game))
+                    yield return command;
+                yield return "A";
+                pages.Add(game.Get<int>("state"));
+                foreach (string command in Push("LX", "1", 3).Concat(Push("LX", "1", 3)).Concat(Push("LX", "-1", 3)).Concat(new[] { "A", "A", "A" }))
+                {
+                    yield return command;
+                    if (!command.StartsWith("wait"))
+                        pages.Add(game.Get<int>("endGame"));
+                }
+                yield return "B";
+                pages.Add(game.Get<int>("state"));
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { 10, 8, 1, 1, 2, 2, 1, 1, 2, 2, 2, 0 }, pages);
+        }
+
+        [Fact]
+        public void MarathonAndInvaderGoOnUntilTheCarIsDestroyedAndKeepTheirOwnHighScores()
+        {
+            Saved(250000, 0, 0, 0, 0, 0, 0, 500000).SaveData(new StorageDevice());
+            List<string> seen = new List<string>();
+            IEnumerable<string> Destroyed(Game1 game, int score)
+            {
+                game.Set("killed", 1000);
+                yield return "wait 30";
+                seen.Add("going on " + game.Get<int>("state"));
+                Player car = game.Get<Player[]>("players")[0];
+                car.health = 1;
+                game.Set("score", score);
+                game.Get<Missile[]>("missile1")[0].pos = new Vector2(car.posX + 20, car.posY - 20);
+                yield return "wait 2";
+                seen.Add("destroyed " + game.Get<int>("state") + " " + game.Get<bool>("win"));
+                yield return "Down";
+                yield return "A";
+            }
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "Down";
+                yield return "A";
+                yield return "A";
+                seen.Add(game.Get<int>("menuNum") + " " + game.Get<bool>("marathon") + " " + game.Get<bool>("invader"));
+                yield return "A";
+                foreach (string command in Destroyed(game, 5000))
+                    yield return command;
+                seen.Add("menu " + game.Get<int>("state"));
+                yield return "A";
+                foreach (string command in Taps("Right", 7))
+                    yield return command;
+                yield return "A";
+                seen.Add(game.Get<int>("menuNum") + " " + game.Get<bool>("marathon") + " " + game.Get<bool>("invader"));
+                yield return "Left";
+                yield return "A";
+                seen.Add("bullet " + game.Get<Player[]>("players")[0].nextBullet[3]);
+                foreach (string command in Destroyed(game, 7000))
+                    yield return command;
+            }
+            GameRun.Play(Script);
+
+            Save saved = OnDevice();
+            Assert.Equal(new[] { "1 True False", "going on 1", "destroyed 4 True", "menu 0", "1 True True", "bullet 6", "going on 1", "destroyed 4 True" }, seen);
+            Assert.Equal(new[] { 4900, 6900, 250000 }, new[] { saved.mscore[0], saved.iscore[0], saved.score[0] });
+        }
+
+        [Fact]
+        public void FastCarAndFilmTurnOnAndOffOnceTheirLevelsHaveABronze()
+        {
+            Saved(0, 0, 0, 0, 0, 0, 500000, 0, 150000).SaveData(new StorageDevice());
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                yield return "Start";
+                yield return "Down";
+                yield return "A";
+                foreach (string command in Taps("Right", 6).Concat(new[] { "A", "A", "A", "Right", "Right", "A", "A", "A", "Right", "A" }))
+                {
+                    yield return command;
+                    if (command == "A")
+                        seen.Add(game.Get<int>("unlockNum") + " " + game.Get<bool>("fastCar") + " " + game.Get<bool>("film") + " " + game.Get<int>("state"));
+                }
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "7 True False 0", "7 False False 0", "7 True False 0", "9 True True 0", "9 True False 0", "9 True True 0", "10 True True 0" }, seen);
         }
     }
 }

@@ -278,5 +278,116 @@ namespace ValvaRio.Tests
 
             Assert.Equal(new[] { "7 True False 0", "7 False False 0", "7 True False 0", "9 True True 0", "9 True False 0", "9 True True 0", "10 True True 0" }, seen);
         }
+
+        static IEnumerable<string> OpenTheEditor()
+        {
+            return new[] { "Start", "Down", "A" }.Concat(Taps("Right", 9)).Concat(new[] { "A" });
+        }
+
+        [Fact]
+        public void EditorMovesDrawsSizesTurnsColoursUndoesRedoesAndChangesTheBaseLevel()
+        {
+            Saved(0, 0, 0, 0, 0, 0, 0, 0, 0, 900000).SaveData(new StorageDevice());
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in OpenTheEditor())
+                    yield return command;
+                Player cursor = game.Get<Player[]>("players")[0];
+                seen.Add("editor " + game.Get<int>("state") + " " + game.Get<bool>("levChose"));
+                foreach (string command in Push("LX", "1", 20).Concat(Push("LY", "1", 20)))
+                    yield return command;
+                seen.Add("moved " + (cursor.posX > 700) + " " + (cursor.posY < 300));
+                foreach (string command in Push("RY", "1", 5))
+                    yield return command;
+                float rot = game.Get<float>("shapeRot");
+                foreach (string command in Push("RX", "1", 5))
+                    yield return command;
+                seen.Add("sized " + (game.Get<float>("shapeScale") > 0.1f) + " turned " + (game.Get<float>("shapeRot") != rot));
+                yield return "A";
+                seen.Add("drew " + (game.Get<int>("numDrawn") > 0) + " " + game.Get<int>("undo") + " " + (game.Get<Texture2D[]>("draw1")[1] != null));
+                yield return "Y";
+                seen.Add("picker " + game.Get<bool>("selecta") + " " + game.Get<int>("select"));
+                foreach (string command in Push("LX", "1", 20).Concat(Push("LY", "-1", 3)).Concat(Push("LX", "1", 10)))
+                    yield return command;
+                yield return "A";
+                yield return "A";
+                Color chosen = game.Get<Color>("drawCol");
+                seen.Add("colour " + game.Get<bool>("selecta") + " " + (chosen.R > 40) + " " + (chosen.G > 20) + " " + chosen.B);
+                yield return "Y";
+                foreach (string command in Push("LX", "1", 20).Concat(Push("LY", "1", 3)))
+                    yield return command;
+                yield return "A";
+                seen.Add("cancelled " + game.Get<int>("select") + " " + game.Get<bool>("selecta") + " " + (game.Get<Color>("drawCol") == chosen) + " " + (game.Get<float>("red") == chosen.R));
+                yield return "LB";
+                seen.Add("undo " + game.Get<int>("undo") + " " + (game.Get<Shapes[]>("drawing1")[0].tex == game.Get<Texture2D[]>("draw1")[0]));
+                yield return "RB";
+                seen.Add("redo " + game.Get<int>("undo") + " " + (game.Get<Shapes[]>("drawing1")[0].tex == game.Get<Texture2D[]>("draw1")[1]));
+                foreach (string command in Push("LT", "1", 2))
+                    yield return command;
+                seen.Add("base " + game.Get<customLevel>("customLevel1").baseLevel);
+                foreach (string command in Push("RT", "1", 2).Concat(Push("RT", "1", 2)))
+                    yield return command;
+                seen.Add("base " + game.Get<customLevel>("customLevel1").baseLevel);
+            }
+            GameRun.Play(Script);
+
+            Assert.Equal(new[] { "editor 10 True", "moved True True", "sized True turned True", "drew True 2 True", "picker True 1",
+                "colour False True True 0", "cancelled 5 False True True", "undo 1 True", "redo 2 True", "base 9", "base 1" }, seen);
+        }
+
+        [Fact]
+        public void EditorMenuRestartsSavesALevelThatPlaysAsLevelElevenAndLoadsAgain()
+        {
+            Saved(0, 0, 0, 0, 0, 0, 0, 0, 0, 900000).SaveData(new StorageDevice());
+            List<string> seen = new List<string>();
+            IEnumerable<string> Script(Game1 game)
+            {
+                foreach (string command in OpenTheEditor().Concat(new[] { "A", "Start", "Up" }))
+                    yield return command;
+                seen.Add(game.Get<Menu[]>("menus")[8].title + " " + game.Get<int>("state"));
+                yield return "A";
+                seen.Add("resumed " + game.Get<int>("state"));
+                foreach (string command in new[] { "Start", "Down", "A", "Up", "A" })
+                    yield return command;
+                seen.Add("restarted " + game.Get<int>("state") + " " + game.Get<int>("numDrawn"));
+                foreach (string command in new[] { "A", "Start", "Down", "Down", "A" })
+                    yield return command;
+                seen.Add(string.Join(", ", game.Get<Menu[]>("menus")[6].text) + " " + game.Get<int>("select"));
+                yield return "A";
+                seen.Add("cancelled " + game.Get<int>("state"));
+                yield return "A";
+                yield return "Up";
+                yield return "Up";
+                yield return "A";
+                seen.Add("saving " + game.Get<int>("state"));
+                yield return "wait 90";
+                seen.Add("saved " + game.Get<int>("state") + " " + game.Get<bool>("levelMade") + " " + game.Get<Menu[]>("menus")[3].text[10]);
+                yield return "A";
+                foreach (string command in Taps("Right", 10))
+                    yield return command;
+                yield return "A";
+                seen.Add("plays " + game.Get<int>("state") + " " + game.Get<int>("level"));
+            }
+            GameRun.Play(Script);
+            Assert.True(File.Exists(Path.Combine(storage, "The_Lords_Personal_Data", "created_level")));
+
+            IEnumerable<string> Again(Game1 game)
+            {
+                foreach (string command in OpenTheEditor())
+                    yield return command;
+                seen.Add(game.Get<Menu[]>("menus")[7].title + ": " + string.Join(", ", game.Get<Menu[]>("menus")[7].text) + " " + game.Get<bool>("levChose") + " " + game.Get<int>("select"));
+                yield return "A";
+                Shapes[] drawing = game.Get<Shapes[]>("drawing1");
+                seen.Add("editing " + game.Get<bool>("levChose") + " " + (drawing.Length == 1 && drawing[0].tex == game.Get<Texture2D>("customLevTex")));
+                foreach (string command in new[] { "Start", "Down", "A", "Up", "A" })
+                    yield return command;
+                seen.Add("discarded " + game.Get<int>("state") + " " + game.Get<int>("menuNum"));
+            }
+            GameRun.Play(Again);
+
+            Assert.Equal(new[] { "Paused 11", "resumed 10", "restarted 10 0", "Save, Discard, Cancel 2", "cancelled 11", "saving 13",
+                "saved 0 True new level", "plays 1 11", "Choose level to edit: New Level, new level False 1", "editing True True", "discarded 0 0" }, seen);
+        }
     }
 }

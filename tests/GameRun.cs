@@ -6,7 +6,9 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -100,6 +102,19 @@ namespace ValvaRio.Tests
                 yield return command;
             for (int frames = 0; game.Get<int>("score") != game.Get<int>("totalScore") && frames < 100; frames++)
                 yield return "wait 1";
+        }
+
+        // What the game's next frame shows at one point of the screen.
+        public static Color Shows(Game1 game, int x, int y)
+        {
+            RenderTarget2D frame = new RenderTarget2D(game.GraphicsDevice, 1280, 720);
+            game.GraphicsDevice.SetRenderTarget(frame);
+            typeof(Game1).GetMethod("Draw", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, new object[] { new GameTime() });
+            game.GraphicsDevice.SetRenderTarget(null);
+            Color[] pixel = new Color[1];
+            frame.GetData(0, new Rectangle(x, y, 1, 1), pixel, 0, 1);
+            frame.Dispose();
+            return pixel[0];
         }
 
         public static T Get<T>(this Game1 game, string name)

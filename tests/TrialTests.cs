@@ -148,6 +148,8 @@ namespace ValvaRio.Tests
             {
                 foreach (string command in GameRun.PlayLevelOne(game))
                     yield return command;
+                // No enemy fire, whose hits would turn the car at random.
+                game.Set("missile1", new Missile[0]);
                 Player car = game.Get<Player[]>("players")[0];
                 float ground = car.posY;
                 yield return "LX 1";
@@ -225,6 +227,7 @@ namespace ValvaRio.Tests
             {
                 foreach (string command in GameRun.PlayLevelOne(game))
                     yield return command;
+                game.Set("missile1", new Missile[0]);
                 yield return "2 Start";
                 Player[] players = game.Get<Player[]>("players");
                 seen.Add(players.Length + " " + game.Get<int>("numPlayers") + " pad " + game.Get<int>("pad2") + " state " + game.Get<int>("state"));
@@ -252,6 +255,7 @@ namespace ValvaRio.Tests
             {
                 foreach (string command in GameRun.PlayLevelOne(game))
                     yield return command;
+                game.Set("missile1", new Missile[0]);
                 Player car = game.Get<Player[]>("players")[0];
                 // The plane comes now and then at random; in the trial it brings the dog, or health for a hurt car.
                 PowerUp dog;

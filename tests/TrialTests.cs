@@ -231,12 +231,12 @@ namespace ValvaRio.Tests
                 yield return "2 Start";
                 Player[] players = game.Get<Player[]>("players");
                 seen.Add(players.Length + " " + game.Get<int>("numPlayers") + " pad " + game.Get<int>("pad2") + " state " + game.Get<int>("state"));
-                yield return "wait 100";
+                yield return "wait 150";
                 float x = players[1].posX;
                 yield return "2 LX -1";
-                yield return "wait 30";
+                yield return "wait 40";
                 yield return "2 LX 0";
-                seen.Add("drove " + (players[1].posX < x - 20) + " " + (Math.Abs(players[0].posX - 640) < 1));
+                seen.Add("drove " + (players[1].posX < x - 60) + " " + (Math.Abs(players[0].posX - 640) < 1));
                 yield return "2 RT 1";
                 yield return "wait 1";
                 yield return "2 RT 0";

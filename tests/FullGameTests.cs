@@ -231,8 +231,8 @@ namespace ValvaRio.Tests
                 Player car = game.Get<Player[]>("players")[0];
                 car.health = 1;
                 game.Set("score", score);
-                game.Get<Missile[]>("missile1")[0].pos = new Vector2(car.posX + 20, car.posY - 20);
-                yield return "wait 2";
+                foreach (string command in GameRun.MissileHitsTheCar(game))
+                    yield return command;
                 seen.Add("destroyed " + game.Get<int>("state") + " " + game.Get<bool>("win"));
                 yield return "Down";
                 yield return "A";

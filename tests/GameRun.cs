@@ -91,6 +91,14 @@ namespace ValvaRio.Tests
             yield return "wait 10";
         }
 
+        // An enemy's missile falls on car one.
+        public static IEnumerable<string> MissileHitsTheCar(Game1 game)
+        {
+            Player car = game.Get<Player[]>("players")[0];
+            game.Get<Missile[]>("missile1")[0].pos = new Vector2(car.posX + 20, car.posY - 20);
+            yield return "wait 2";
+        }
+
         // Sets the kills one short of the level's target, close to its time bonus, bombs the last one
         // and lets the score count up to its total.
         public static IEnumerable<string> WinLevel(Game1 game)

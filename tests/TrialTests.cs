@@ -302,8 +302,8 @@ namespace ValvaRio.Tests
                     Player car = game.Get<Player[]>("players")[0];
                     car.health = 1;
                     yield return "wait 40";
-                    game.Get<Missile[]>("missile1")[0].pos = new Vector2(car.posX + 20, car.posY - 20);
-                    yield return "wait 2";
+                    foreach (string command in GameRun.MissileHitsTheCar(game))
+                        yield return command;
                     seen.Add(game.Get<Menu[]>("menus")[4].title + " " + game.Get<int>("state") + " " + game.Get<bool>("win") + " " + car.health);
                     if (i == 1)
                         yield return "Down";

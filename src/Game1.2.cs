@@ -1254,7 +1254,7 @@ namespace ValvaRio
                             }
                             foreach (Missile missile2 in missile1)
                             {
-                                if (missile2.pos.Y < 1000)
+                                if (missile2.pos.Y < 1000 && i == 0)
                                 {
                                     if (!GMT)
                                     {
@@ -1334,6 +1334,9 @@ namespace ValvaRio
                                                     else
                                                     {
                                                         soundBank.PlayCue("explosion");
+                                                        scoreMulti++;
+                                                        ss1 = addScore(enem1);
+                                                        score += 250;
                                                         enem1.type = -2;
                                                     }
                                                     bullet1.type = -10;
@@ -1542,6 +1545,9 @@ namespace ValvaRio
                                         if (equalSurfaces == true)
                                         {
                                             equalSurfaces = false;
+                                        }
+                                        else
+                                        {
                                             if (surfaceNormal > bullet1.angle)
                                             {
                                                 hitAngle = surfaceNormal - bullet1.angle;

@@ -86,9 +86,10 @@ namespace ValvaRio
                             if (!b_avRT2)
                             {
                                 avRT = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(this.GraphicsDevice, av.Width + 15, av.Height + 20);
+                                avRT2 = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(this.GraphicsDevice, av.Width + 15, av.Height + 20);
                                 b_avRT2 = true;
                             }
-                            graphics.GraphicsDevice.SetRenderTarget(avRT);
+                            graphics.GraphicsDevice.SetRenderTarget(a == 0 ? avRT : avRT2);
                             graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.Target, Microsoft.Xna.Framework.Color.Transparent, 0f, 0);
                             spriteBatch.Begin();
                             if (!fastCar)
@@ -261,7 +262,7 @@ namespace ValvaRio
                             }
                             spriteBatch.End();
                             graphics.GraphicsDevice.SetRenderTarget(null);
-                            players[a].av2 = avRT;
+                            players[a].av2 = a == 0 ? avRT : avRT2;
                             if (state == 4)
                             {
                                 b_avRT = false;
@@ -717,12 +718,6 @@ namespace ValvaRio
                         {
                             if (d.type == -2 || d.type == -3)
                             {
-                                if (invader)
-                                {
-                                    scoreMulti++;
-                                    ss1 = addScore(d);
-                                    score += 250;
-                                }
                                 spriteBatch.Draw(explosion, d.viewPos, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), d.scale, 0, 1f);
                                 d.scale += 0.15f;
                                 if (d.scale >= 1f)

@@ -306,6 +306,7 @@ namespace ValvaRio
                 int texSize = colTex.Width * colTex.Height;
                 Color[] colorCol = new Color[texSize];
                 colTex.GetData(0, null, colorCol, 0, texSize);//Get the pixel data
+                colRT.Dispose();
 
                 if (!UD)//Left to Right
                 {

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using Xunit;
@@ -256,13 +258,19 @@ namespace ValvaRio.Tests
                 yield return "Left";
                 yield return "A";
                 seen.Add("bullet " + game.Get<Player[]>("players")[0].nextBullet[3]);
+                Missile[] fire = game.Get<Missile[]>("missile1");
+                game.Set("missile1", new Missile[0]);
+                foreach (string command in GameRun.BombAnEnemy(game))
+                    yield return command;
+                seen.Add("shot down " + game.Get<int>("score"));
+                game.Set("missile1", fire);
                 foreach (string command in Destroyed(game, 7000))
                     yield return command;
             }
             GameRun.Play(Script);
 
             Save saved = OnDevice();
-            Assert.Equal(new[] { "1 True False", "going on 1", "destroyed 4 True", "menu 0", "1 True True", "bullet 6", "going on 1", "destroyed 4 True" }, seen);
+            Assert.Equal(new[] { "1 True False", "going on 1", "destroyed 4 True", "menu 0", "1 True True", "bullet 6", "shot down 250", "going on 1", "destroyed 4 True" }, seen);
             Assert.Equal(new[] { 4900, 6900, 250000 }, new[] { saved.mscore[0], saved.iscore[0], saved.score[0] });
         }
 
@@ -368,6 +376,10 @@ namespace ValvaRio.Tests
                 yield return "A";
                 yield return "Up";
                 yield return "Up";
+                // The player cancels the keyboard that asks for the level's name.
+                typeof(Game1).GetMethod("OnShowKeyboardInputSubmit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, new object[] { new GuideResult(null, null) });
+                yield return "wait 90";
+                seen.Add("name cancelled " + game.Get<int>("state") + " " + game.Get<customLevel>("customLevel1").made);
                 yield return "A";
                 seen.Add("saving " + game.Get<int>("state"));
                 yield return "wait 90";
@@ -395,7 +407,7 @@ namespace ValvaRio.Tests
             }
             GameRun.Play(Again);
 
-            Assert.Equal(new[] { "Paused 11", "resumed 10", "restarted 10 0", "Save, Discard, Cancel 2", "cancelled 11", "saving 13",
+            Assert.Equal(new[] { "Paused 11", "resumed 10", "restarted 10 0", "Save, Discard, Cancel 2", "cancelled 11", "name cancelled 3 False", "saving 13",
                 "saved 0 True new level", "plays 1 11", "Choose level to edit: New Level, new level False 1", "editing True True", "discarded 0 0" }, seen);
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace ValvaRio.Tests
@@ -156,14 +157,28 @@ namespace ValvaRio.Tests
                 yield return "wait 40";
                 yield return "LX 0";
                 seen.Add("drove " + (car.posX > 700));
+                RenderTarget2D probe = game.Get<RenderTarget2D>("colRT");
                 yield return "A";
-                seen.Add("jumped " + (car.posY < ground - 5));
+                seen.Add("jumped " + (car.posY < ground - 5) + " probe released " + probe.IsDisposed);
                 yield return "wait 60";
                 yield return "RT 1";
                 yield return "wait 1";
                 yield return "RT 0";
                 Bullet bullet = game.Get<Bullet[]>("bullets1")[0];
                 seen.Add("fired " + game.Get<int>("numBullets") + " " + (Math.Abs(bullet.pos.X - car.posX) < 60 && bullet.pos.Y < car.posY));
+                // A wall two pixels thin, met on the bullet's next step: it bounces back off the wall's side.
+                Texture2D level = game.Get<Texture2D>("bg");
+                Texture2D wall = new Texture2D(game.GraphicsDevice, 1280, 720);
+                Color[] pixels = new Color[1280 * 720];
+                for (int y = 300; y < 720; y++)
+                    pixels[y * 1280 + 403] = pixels[y * 1280 + 404] = Color.Black;
+                wall.SetData(pixels);
+                game.Set("bg", wall);
+                bullet.pos = new Vector2(395, 585);
+                bullet.speed = new Vector2(5, 5);
+                yield return "wait 3";
+                seen.Add("bounced " + (bullet.pos.X < 403 && bullet.speed.X < 0 && bullet.speed.Y > 0));
+                game.Set("bg", level);
                 yield return "wait 5";
                 foreach (string command in GameRun.BombAnEnemy(game))
                     yield return command;
@@ -176,7 +191,7 @@ namespace ValvaRio.Tests
                 seen.Add("hurried " + game.Get<bool>("spedUp") + " " + game.Get<Level[]>("levels1")[0].enSpeed);
             }
 
-            Assert.Equal(new[] { "drove True", "jumped True", "fired 1 True", "killed True True", "hurried True 4", "hurried False 0.5" }, seen);
+            Assert.Equal(new[] { "drove True", "jumped True probe released True", "fired 1 True", "bounced True", "killed True True", "hurried True 4", "hurried False 0.5" }, seen);
             Assert.Equal(1, played.Get<int>("level"));
         }
 
@@ -232,6 +247,14 @@ namespace ValvaRio.Tests
                 Player[] players = game.Get<Player[]>("players");
                 seen.Add(players.Length + " " + game.Get<int>("numPlayers") + " pad " + game.Get<int>("pad2") + " state " + game.Get<int>("state"));
                 yield return "wait 150";
+                seen.Add("own cars " + (Pixel(players[0].av2) == Pixel(game.Get<Texture2D>("av"))) + " " + (Pixel(players[1].av2) != Pixel(players[0].av2)));
+                Missile missile = new Missile();
+                missile.pos = new Vector2(100, 100);
+                game.Set("missile1", new[] { missile });
+                float time = game.Get<float>("gameTimer");
+                yield return "wait 10";
+                seen.Add("missile falls " + Math.Round((missile.pos.Y - 100) / ((game.Get<float>("gameTimer") - time) * 60)));
+                game.Set("missile1", new Missile[0]);
                 float x = players[1].posX;
                 yield return "2 LX -1";
                 yield return "wait 40";
@@ -244,8 +267,14 @@ namespace ValvaRio.Tests
                 seen.Add("fired " + game.Get<int>("numBullets") + " " + (Math.Abs(bullet.pos.X - players[1].posX) < 60));
             }
             GameRun.Play(Script);
+            Color Pixel(Texture2D car)
+            {
+                Color[] pixel = new Color[1];
+                car.GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
+                return pixel[0];
+            }
 
-            Assert.Equal(new[] { "2 2 pad 2 state 1", "drove True True", "fired 1 True" }, seen);
+            Assert.Equal(new[] { "2 2 pad 2 state 1", "own cars True True", "missile falls 3", "drove True True", "fired 1 True" }, seen);
         }
         [Fact]
         public void PowerUpFromThePlaneIsKnockedDownCollectedAndUsed()

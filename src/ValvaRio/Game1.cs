@@ -159,7 +159,12 @@ namespace ValvaRio
 
         private void OnShowKeyboardInputSubmit(System.IAsyncResult result)
         {
-            this.customLevel1.name = Microsoft.Xna.Framework.GamerServices.Guide.EndShowKeyboardInput(result);
+            string name = Microsoft.Xna.Framework.GamerServices.Guide.EndShowKeyboardInput(result);
+            if (name == null)
+            {
+                return;
+            }
+            this.customLevel1.name = name;
             this.menus[3].text[10] = this.customLevel1.name;
             this.menus[7].text[1] = this.customLevel1.name;
             this.saveTimer = 0f;

@@ -227,6 +227,7 @@ namespace ValvaRio
 
         RenderTarget2D colRT;
         RenderTarget2D avRT;
+        RenderTarget2D avRT2;
         RenderTarget2D bwRT;
 
         Rectangle colbox;

@@ -28,13 +28,6 @@ namespace ValvaRio.Tests
             return save;
         }
 
-        static Color Colour(Texture2D placeholder)
-        {
-            Color[] pixel = new Color[1];
-            placeholder.GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
-            return pixel[0];
-        }
-
         static IEnumerable<string> Taps(string button, int times)
         {
             return Enumerable.Repeat(button, times);
@@ -82,7 +75,7 @@ namespace ValvaRio.Tests
                 yield return "Start";
                 yield return "A";
                 string[] medals = { "bronze", "silver", "gold" };
-                seen.Add("medals " + string.Join(" ", Enumerable.Range(0, 3).Select(i => GameRun.Shows(game, 500 + 110 * i, 520) == Colour(game.Get<Texture2D>(medals[i])))));
+                seen.Add("medals " + string.Join(" ", Enumerable.Range(0, 3).Select(i => GameRun.Shows(game, 500 + 110 * i, 520) == GameRun.Colour(game.Get<Texture2D>(medals[i])))));
                 Texture2D[] shown = game.Get<Texture2D[]>("levelTex");
                 Texture2D[] levels = game.Get<Texture2D[]>("levelTex2");
                 seen.Add(game.Get<Menu[]>("menus")[3].title + " " + game.Get<int>("menuNum") + " " + (shown[0] == levels[0]) + (shown[1] == levels[1]) + (shown[2] == levels[2]));

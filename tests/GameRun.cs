@@ -125,6 +125,14 @@ namespace ValvaRio.Tests
             return pixel[0];
         }
 
+        // The colour of a texture's first pixel: all of a placeholder's.
+        public static Color Colour(Texture2D placeholder)
+        {
+            Color[] pixel = new Color[1];
+            placeholder.GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
+            return pixel[0];
+        }
+
         public static T Get<T>(this Game1 game, string name)
         {
             return (T)Field(name).GetValue(game);

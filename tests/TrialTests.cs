@@ -247,7 +247,7 @@ namespace ValvaRio.Tests
                 Player[] players = game.Get<Player[]>("players");
                 seen.Add(players.Length + " " + game.Get<int>("numPlayers") + " pad " + game.Get<int>("pad2") + " state " + game.Get<int>("state"));
                 yield return "wait 150";
-                seen.Add("own cars " + (Pixel(players[0].av2) == Pixel(game.Get<Texture2D>("av"))) + " " + (Pixel(players[1].av2) != Pixel(players[0].av2)));
+                seen.Add("own cars " + (GameRun.Colour(players[0].av2) == GameRun.Colour(game.Get<Texture2D>("av"))) + " " + (GameRun.Colour(players[1].av2) != GameRun.Colour(players[0].av2)));
                 Missile missile = new Missile();
                 missile.pos = new Vector2(100, 100);
                 game.Set("missile1", new[] { missile });
@@ -267,12 +267,6 @@ namespace ValvaRio.Tests
                 seen.Add("fired " + game.Get<int>("numBullets") + " " + (Math.Abs(bullet.pos.X - players[1].posX) < 60));
             }
             GameRun.Play(Script);
-            Color Pixel(Texture2D car)
-            {
-                Color[] pixel = new Color[1];
-                car.GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
-                return pixel[0];
-            }
 
             Assert.Equal(new[] { "2 2 pad 2 state 1", "own cars True True", "missile falls 3", "drove True True", "fired 1 True" }, seen);
         }

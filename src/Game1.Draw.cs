@@ -674,43 +674,43 @@ namespace ValvaRio
                                 }
                             }
                         }
-                        foreach (Player neop in players)
+                        foreach (Player player in players)
                         {
-                            if (neop.speedX > 0f)
+                            if (player.speedX > 0f)
                             {
-                                neop.wheelRot += 0.1f;
+                                player.wheelRot += 0.1f;
                             }
-                            else if (neop.speedX < 0f)
+                            else if (player.speedX < 0f)
                             {
-                                neop.wheelRot -= 0.1f;
+                                player.wheelRot -= 0.1f;
                             }
                         }
                         spriteBatch.Draw(smoke, smokePos, null, smokeCol, smokeRot, new Microsoft.Xna.Framework.Vector2(36, 182), 1.0f, 0, 1f);
-                        foreach (Player neop in players)
+                        foreach (Player player in players)
                         {
-                            neop.shadowScale = (255 - (neop.shadowPos.Y - neop.posY)) / 255;
-                            if (neop.shadowScale < 0)
+                            player.shadowScale = (255 - (player.shadowPos.Y - player.posY)) / 255;
+                            if (player.shadowScale < 0)
                             {
-                                neop.shadowScale = 0;
+                                player.shadowScale = 0;
                             }
-                            if (neop.shadowScale > 1)
+                            if (player.shadowScale > 1)
                             {
-                                neop.shadowScale = 1;
+                                player.shadowScale = 1;
                             }
-                            neop.shadowCol.A = (byte)(255 - (neop.shadowPos.Y - neop.posY));
-                            if (neop.shadowCol.A < 0)
+                            player.shadowCol.A = (byte)(255 - (player.shadowPos.Y - player.posY));
+                            if (player.shadowCol.A < 0)
                             {
-                                neop.shadowCol.A = 0;
+                                player.shadowCol.A = 0;
                             }
-                            spriteBatch.Draw(shadow, neop.shadowPos, null, neop.shadowCol, neop.rot, new Microsoft.Xna.Framework.Vector2(158, 38), neop.shadowScale, 0, 1f);
-                            spriteBatch.Draw(neop.av2, new Microsoft.Xna.Framework.Vector2(neop.posX, neop.posY), null, Microsoft.Xna.Framework.Color.White, neop.rot, new Microsoft.Xna.Framework.Vector2((float)(neop.av2.Width / 2), (float)(neop.av2.Height / 2)), 1f, 0, 1f);
-                            if (neop.explo > 0)
+                            spriteBatch.Draw(shadow, player.shadowPos, null, player.shadowCol, player.rot, new Microsoft.Xna.Framework.Vector2(158, 38), player.shadowScale, 0, 1f);
+                            spriteBatch.Draw(player.av2, new Microsoft.Xna.Framework.Vector2(player.posX, player.posY), null, Microsoft.Xna.Framework.Color.White, player.rot, new Microsoft.Xna.Framework.Vector2((float)(player.av2.Width / 2), (float)(player.av2.Height / 2)), 1f, 0, 1f);
+                            if (player.explo > 0)
                             {
-                                spriteBatch.Draw(explosion, new Microsoft.Xna.Framework.Vector2(neop.posX, neop.posY), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), neop.explo, 0, 1f);
-                                neop.explo += 0.15f;
-                                if (neop.explo >= 1f)
+                                spriteBatch.Draw(explosion, new Microsoft.Xna.Framework.Vector2(player.posX, player.posY), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), player.explo, 0, 1f);
+                                player.explo += 0.15f;
+                                if (player.explo >= 1f)
                                 {
-                                    neop.explo = 0;
+                                    player.explo = 0;
                                 }
                             }
                         }
@@ -800,78 +800,78 @@ namespace ValvaRio
                                 }
                             }
                         }
-                        foreach (PowerUp neop in powerUp1)
+                        foreach (PowerUp pwr in powerUp1)
                         {
-                            if (neop.state > 0)
+                            if (pwr.state > 0)
                             {
-                                if (neop.goRight)
+                                if (pwr.goRight)
                                 {
-                                    if (neop.type == 1)
+                                    if (pwr.type == 1)
                                     {
-                                        neop.Draw(spriteBatch, puHeal, planeR);
+                                        pwr.Draw(spriteBatch, puHeal, planeR);
                                     }
-                                    if (neop.type == 2)
+                                    if (pwr.type == 2)
                                     {
-                                        neop.Draw(spriteBatch, puArmour, planeR);
+                                        pwr.Draw(spriteBatch, puArmour, planeR);
                                     }
-                                    if (neop.type == 3)
+                                    if (pwr.type == 3)
                                     {
-                                        neop.Draw(spriteBatch, puGMT, planeR);
+                                        pwr.Draw(spriteBatch, puGMT, planeR);
                                     }
-                                    if (neop.type == 4)
+                                    if (pwr.type == 4)
                                     {
-                                        neop.Draw(spriteBatch, dogIcon, planeR);
+                                        pwr.Draw(spriteBatch, dogIcon, planeR);
                                     }
-                                    if (neop.type == 5)
+                                    if (pwr.type == 5)
                                     {
-                                        neop.Draw(spriteBatch, puStrike, planeR);
+                                        pwr.Draw(spriteBatch, puStrike, planeR);
                                     }
-                                    if (neop.type == 6)
+                                    if (pwr.type == 6)
                                     {
-                                        neop.Draw(spriteBatch, puBombs, planeR);
+                                        pwr.Draw(spriteBatch, puBombs, planeR);
                                     }
                                 }
                                 else
                                 {
-                                    if (neop.type == 1)
+                                    if (pwr.type == 1)
                                     {
-                                        neop.Draw(spriteBatch, puHeal, plane);
+                                        pwr.Draw(spriteBatch, puHeal, plane);
                                     }
-                                    if (neop.type == 2)
+                                    if (pwr.type == 2)
                                     {
-                                        neop.Draw(spriteBatch, puArmour, plane);
+                                        pwr.Draw(spriteBatch, puArmour, plane);
                                     }
-                                    if (neop.type == 3)
+                                    if (pwr.type == 3)
                                     {
-                                        neop.Draw(spriteBatch, puGMT, plane);
+                                        pwr.Draw(spriteBatch, puGMT, plane);
                                     }
-                                    if (neop.type == 4)
+                                    if (pwr.type == 4)
                                     {
-                                        neop.Draw(spriteBatch, dogIcon, plane);
+                                        pwr.Draw(spriteBatch, dogIcon, plane);
                                     }
-                                    if (neop.type == 5)
+                                    if (pwr.type == 5)
                                     {
-                                        neop.Draw(spriteBatch, puStrike, plane);
+                                        pwr.Draw(spriteBatch, puStrike, plane);
                                     }
-                                    if (neop.type == 6)
+                                    if (pwr.type == 6)
                                     {
-                                        neop.Draw(spriteBatch, puBombs, plane);
+                                        pwr.Draw(spriteBatch, puBombs, plane);
                                     }
                                 }
 
                             }
-                            else if (neop.state == -1)
+                            else if (pwr.state == -1)
                             {
-                                if (neop.goRight)
+                                if (pwr.goRight)
                                 {
-                                    neop.Draw(spriteBatch, puHeal, planeR);
+                                    pwr.Draw(spriteBatch, puHeal, planeR);
                                 }
                                 else
                                 {
-                                    neop.Draw(spriteBatch, puHeal, plane);
+                                    pwr.Draw(spriteBatch, puHeal, plane);
                                 }
                             }
-                            if (neop.state == 4 && neop.type == 4)
+                            if (pwr.state == 4 && pwr.type == 4)
                             {
                                 if (dog1.leg1)
                                 {
@@ -986,72 +986,72 @@ namespace ValvaRio
                             spriteBatch.Draw(HUDback, new Microsoft.Xna.Framework.Vector2(930f, 0f), Microsoft.Xna.Framework.Color.White);
                             spriteBatch.Draw(dial, new Microsoft.Xna.Framework.Vector2(1108, 627), null, Microsoft.Xna.Framework.Color.White, players[1].healthRot, new Microsoft.Xna.Framework.Vector2(42, 10), 1.0f, 0, 1f);
                         }
-                        foreach (PowerUp neop in powerUp1)
+                        foreach (PowerUp pwr in powerUp1)
                         {
-                            if (neop.state == 3 || neop.state == 4)
+                            if (pwr.state == 3 || pwr.state == 4)
                             {
-                                if (neop.goRight)
+                                if (pwr.goRight)
                                 {
-                                    if (neop.type == 1)
+                                    if (pwr.type == 1)
                                     {
-                                        neop.Draw(spriteBatch, puHeal, planeR);
+                                        pwr.Draw(spriteBatch, puHeal, planeR);
                                     }
-                                    if (neop.type == 2)
+                                    if (pwr.type == 2)
                                     {
-                                        neop.Draw(spriteBatch, puArmour, planeR);
+                                        pwr.Draw(spriteBatch, puArmour, planeR);
                                     }
-                                    if (neop.type == 3)
+                                    if (pwr.type == 3)
                                     {
-                                        neop.Draw(spriteBatch, puGMT, planeR);
+                                        pwr.Draw(spriteBatch, puGMT, planeR);
                                     }
-                                    if (neop.type == 4)
+                                    if (pwr.type == 4)
                                     {
-                                        neop.Draw(spriteBatch, dogIcon, planeR);
+                                        pwr.Draw(spriteBatch, dogIcon, planeR);
                                     }
-                                    if (neop.type == 5)
+                                    if (pwr.type == 5)
                                     {
-                                        neop.Draw(spriteBatch, puStrike, planeR);
+                                        pwr.Draw(spriteBatch, puStrike, planeR);
                                     }
-                                    if (neop.type == 6)
+                                    if (pwr.type == 6)
                                     {
-                                        neop.Draw(spriteBatch, puBombs, planeR);
+                                        pwr.Draw(spriteBatch, puBombs, planeR);
                                     }
                                 }
                                 else
                                 {
-                                    if (neop.type == 1)
+                                    if (pwr.type == 1)
                                     {
-                                        neop.Draw(spriteBatch, puHeal, plane);
+                                        pwr.Draw(spriteBatch, puHeal, plane);
                                     }
-                                    if (neop.type == 2)
+                                    if (pwr.type == 2)
                                     {
-                                        neop.Draw(spriteBatch, puArmour, plane);
+                                        pwr.Draw(spriteBatch, puArmour, plane);
                                     }
-                                    if (neop.type == 3)
+                                    if (pwr.type == 3)
                                     {
-                                        neop.Draw(spriteBatch, puGMT, plane);
+                                        pwr.Draw(spriteBatch, puGMT, plane);
                                     }
-                                    if (neop.type == 4)
+                                    if (pwr.type == 4)
                                     {
-                                        neop.Draw(spriteBatch, dogIcon, plane);
+                                        pwr.Draw(spriteBatch, dogIcon, plane);
                                     }
-                                    if (neop.type == 5)
+                                    if (pwr.type == 5)
                                     {
-                                        neop.Draw(spriteBatch, puStrike, plane);
+                                        pwr.Draw(spriteBatch, puStrike, plane);
                                     }
-                                    if (neop.type == 6)
+                                    if (pwr.type == 6)
                                     {
-                                        neop.Draw(spriteBatch, puBombs, plane);
+                                        pwr.Draw(spriteBatch, puBombs, plane);
                                     }
                                 }
                             }
                         }
-                        foreach (Player neop in players)
+                        foreach (Player player in players)
                         {
                             for (int c = 0; c < 4; c++)
                             {
                                 float scale = 0f;
-                                if (c == 3 && neop.nextBulletPos == 0)
+                                if (c == 3 && player.nextBulletPos == 0)
                                 {
                                     scale = 1f;
                                 }
@@ -1059,80 +1059,80 @@ namespace ValvaRio
                                 {
                                     scale = 0.5f;
                                 }
-                                if (neop == players[0])
+                                if (player == players[0])
                                 {
-                                    if (neop.nextBullet[c] == 1)
+                                    if (player.nextBullet[c] == 1)
                                     {
-                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 0)
+                                    else if (player.nextBullet[c] == 0)
                                     {
-                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 2)
+                                    else if (player.nextBullet[c] == 2)
                                     {
-                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 3)
+                                    else if (player.nextBullet[c] == 3)
                                     {
-                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 4)
+                                    else if (player.nextBullet[c] == 4)
                                     {
-                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 5)
+                                    else if (player.nextBullet[c] == 5)
                                     {
-                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(135, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                 }
                                 else
                                 {
-                                    if (neop.nextBullet[c] == 1)
+                                    if (player.nextBullet[c] == 1)
                                     {
-                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type1, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 0)
+                                    else if (player.nextBullet[c] == 0)
                                     {
-                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type0, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 2)
+                                    else if (player.nextBullet[c] == 2)
                                     {
-                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type2, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 3)
+                                    else if (player.nextBullet[c] == 3)
                                     {
-                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type3, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 4)
+                                    else if (player.nextBullet[c] == 4)
                                     {
-                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type4, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
-                                    else if (neop.nextBullet[c] == 5)
+                                    else if (player.nextBullet[c] == 5)
                                     {
-                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - neop.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
+                                        spriteBatch.Draw(type5, new Microsoft.Xna.Framework.Vector2(1065, 260 + (c * 38) - player.nextBulletPos), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), scale, 0, 1f);
                                     }
                                 }
                             }
-                            if (neop.nextBulletPos >= 4)
+                            if (player.nextBulletPos >= 4)
                             {
-                                neop.nextBulletPos -= 4;
+                                player.nextBulletPos -= 4;
                             }
                             else
                             {
-                                neop.nextBulletPos = 0;
+                                player.nextBulletPos = 0;
                             }
-                            if (neop.healthRot < neop.health / 10.0f * 3.14159265f - 0.1f)
+                            if (player.healthRot < player.health / 10.0f * 3.14159265f - 0.1f)
                             {
-                                neop.healthRot += 0.1f;
+                                player.healthRot += 0.1f;
                             }
-                            else if (neop.healthRot > neop.health / 10.0f * 3.14159265f + 0.1f)
+                            else if (player.healthRot > player.health / 10.0f * 3.14159265f + 0.1f)
                             {
-                                neop.healthRot -= 0.1f;
+                                player.healthRot -= 0.1f;
                             }
                             else
                             {
-                                neop.healthRot = neop.health / 10.0f * 3.14159265f;
+                                player.healthRot = player.health / 10.0f * 3.14159265f;
                             }
                         }
                         spriteBatch.Draw(HUDfront, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
@@ -1157,13 +1157,13 @@ namespace ValvaRio
                             }
                         }
                         float deathLine = 0.0f;
-                        foreach (Enemy neop in enemies1)
+                        foreach (Enemy enem1 in enemies1)
                         {
-                            if (neop.viewPos.Y > deathLine)
+                            if (enem1.viewPos.Y > deathLine)
                             {
-                                if (neop.type >= 0)
+                                if (enem1.type >= 0)
                                 {
-                                    deathLine = neop.viewPos.Y;
+                                    deathLine = enem1.viewPos.Y;
                                 }
                             }
                         }
@@ -1189,9 +1189,9 @@ namespace ValvaRio
                                 spedUp = false;
                                 levels1[level - 1].enSpeed /= 8f;
                             }
-                            foreach (Player bucket in players)
+                            foreach (Player player in players)
                             {
-                                bucket.health = -10;
+                                player.health = -10;
                             }
                             engCat.SetVolume(0f);
                             musix.Pause();
@@ -1234,9 +1234,9 @@ namespace ValvaRio
                         }
                         if (scoreMulti > 1)
                         {
-                            foreach (showScore whd in ss1)
+                            foreach (showScore ss in ss1)
                             {
-                                whd.Draw(spriteBatch, font, font2);
+                                ss.Draw(spriteBatch, font, font2);
                             }
                         }
                     }
@@ -1470,9 +1470,9 @@ namespace ValvaRio
 
                         if (numDrawn > 0)
                         {
-                            foreach (Shapes wreeeegh in drawing1)
+                            foreach (Shapes x in drawing1)
                             {
-                                wreeeegh.Draw(spriteBatch);
+                                x.Draw(spriteBatch);
                             }
                         }
                         spriteBatch.Draw(shape, new Microsoft.Xna.Framework.Vector2(players[0].posX, players[0].posY), null, drawCol, shapeRot, new Microsoft.Xna.Framework.Vector2((float)(shape.Width / 2), (float)(shape.Height / 2)), shapeScale, 0, 1f);

@@ -374,9 +374,9 @@ namespace ValvaRio
                 this.rainy = false;
                 this.rainy2 = false;
             }
-            int num = this.randomize.Next(3, 10);
-            this.clouds = new ValvaRio.Cloud[num];
-            for (i = 0; i < num; i++)
+            int numClouds = this.randomize.Next(3, 10);
+            this.clouds = new ValvaRio.Cloud[numClouds];
+            for (i = 0; i < numClouds; i++)
             {
                 this.clouds[i] = new ValvaRio.Cloud(this.rainy, this.randomize);
                 this.clouds[i].tex = this.cloudTex1[this.randomize.Next(0, 6)];

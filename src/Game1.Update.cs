@@ -1385,9 +1385,9 @@ namespace ValvaRio
                                 if (bullet1.elapsed > 0.2)
                                 {
 
-                                    foreach (Player players1 in players)
+                                    foreach (Player player in players)
                                     {
-                                        enRect = new Rectangle((int)players1.posX, (int)players1.posY - 65, 40, 90);
+                                        enRect = new Rectangle((int)player.posX, (int)player.posY - 65, 40, 90);
                                         if (bulletRect.Intersects(enRect))
                                         {
                                             if (armour == false)
@@ -1395,17 +1395,17 @@ namespace ValvaRio
                                                 if (bullet1.type == 0 || bullet1.type == 6)
                                                 {
                                                     soundBank.PlayCue("explosion");
-                                                    players1.playerHurtTime = -2;
-                                                    players1.health -= 1;
+                                                    player.playerHurtTime = -2;
+                                                    player.health -= 1;
                                                     soundRand = randomize.Next(1, 4);
                                                     if (soundRand == 1) { soundBank.PlayCue("good grief"); }
                                                     if (soundRand == 2) { soundBank.PlayCue("what the"); }
                                                     if (soundRand == 3) { soundBank.PlayCue("I say"); }
-                                                    players1.explo = 0.01f;
-                                                    players1.vibr += 1f;
+                                                    player.explo = 0.01f;
+                                                    player.vibr += 1f;
                                                     score = score - 100;
-                                                    players1.speedX *= -1;
-                                                    players1.speedY = players1.speedY - 2;
+                                                    player.speedX *= -1;
+                                                    player.speedY = player.speedY - 2;
                                                     bullet1.elapsed = 4.1f;
                                                 }
                                                 else if (bullet1.type > 0 && bullet1.type < 6)
@@ -1415,17 +1415,17 @@ namespace ValvaRio
                                                     if (soundRand == 2) { soundBank.PlayCue("what the"); }
                                                     if (soundRand == 3) { soundBank.PlayCue("I say"); }
                                                     soundBank.PlayCue("smash");
-                                                    players1.playerHit = bullet1.type;
-                                                    players1.vibr += 0.5f;
+                                                    player.playerHit = bullet1.type;
+                                                    player.vibr += 0.5f;
                                                     bullet1.elapsed = 4.1f;
-                                                    players1.playerHitTime = 0;
+                                                    player.playerHitTime = 0;
                                                 }
                                             }
                                             else
                                             {
                                                 if (bullet1.type == 0 || bullet1.type == 6)
                                                 {
-                                                    players1.playerHurtTime = -2;
+                                                    player.playerHurtTime = -2;
                                                     bullet1.elapsed = 4.1f;
                                                 }
                                                 else
@@ -2673,12 +2673,12 @@ namespace ValvaRio
                                 }
                             }
                         }
-                        foreach (Player players1 in players)
+                        foreach (Player player in players)
                         {
-                            players1.speedX = 0;
-                            if (players1.health <= 0)
+                            player.speedX = 0;
+                            if (player.health <= 0)
                             {
-                                smokePos = new Vector2(players1.posX - 100, players1.posY + 50);
+                                smokePos = new Vector2(player.posX - 100, player.posY + 50);
                                 smokeCol = Color.White;
                             }
                         }

@@ -34,14 +34,14 @@ namespace ValvaRio
 
         public void Draw(SpriteBatch sb, Texture2D tex, bool bounce, float counter)
         {
-            float num = 0;
+            float alpha = 0;
 
-            num = 0.8f;
+            alpha = 0.8f;
 
             for (int i = 0; i < length; i += 20)
             {
-                num -= 0.03f;
-                col = new Color(1f, 1f, 1f, num);
+                alpha -= 0.03f;
+                col = new Color(1f, 1f, 1f, alpha);
                 sb.Draw(tex, new Vector2(posX + angle.X * (i + counter), posY + angle.Y * (i + counter)), null, col, rot, new Vector2(tex.Width / 2, tex.Height / 2), 1f, SpriteEffects.None, 1);
             }
         }

@@ -458,7 +458,7 @@ namespace ValvaRio
                         {
                             if (customLevel1.baseLevel == 0)
                             {
-                                if (sailsRot < 6.28318530717958)
+                                if (sailsRot < Microsoft.Xna.Framework.MathHelper.TwoPi)
                                 {
                                     sailsRot += 0.01f;
                                 }
@@ -478,7 +478,7 @@ namespace ValvaRio
                                 }
                                 else
                                 {
-                                    sailsRot = 6.28318530717958f;
+                                    sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                                 }
                                 spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
                                 spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
@@ -492,7 +492,7 @@ namespace ValvaRio
                                 }
                                 else
                                 {
-                                    sailsRot = 6.28318530717958f;
+                                    sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                                 }
                                 spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
                                 spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
@@ -528,8 +528,8 @@ namespace ValvaRio
                             }
                             if (customLevel1.baseLevel == 8)
                             {
-                                clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
-                                clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
+                                clockMinRot = (System.DateTime.Now.Minute / 60.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2;
+                                clockHourRot = (System.DateTime.Now.Hour / 12.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2 + clockMinRot / 12;
                                 spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
                                 spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
                             }
@@ -538,7 +538,7 @@ namespace ValvaRio
                         #region Normal Levels
                         if (level == 1)
                         {
-                            if (sailsRot < 6.28318530717958)
+                            if (sailsRot < Microsoft.Xna.Framework.MathHelper.TwoPi)
                             {
                                 sailsRot += 0.01f;
                             }
@@ -558,7 +558,7 @@ namespace ValvaRio
                             }
                             else
                             {
-                                sailsRot = 6.28318530717958f;
+                                sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
                             spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
                             spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
@@ -572,7 +572,7 @@ namespace ValvaRio
                             }
                             else
                             {
-                                sailsRot = 6.28318530717958f;
+                                sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
                             spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
                             spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
@@ -618,8 +618,8 @@ namespace ValvaRio
                         }
                         if (level == 9)
                         {
-                            clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
-                            clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
+                            clockMinRot = (System.DateTime.Now.Minute / 60.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2;
+                            clockHourRot = (System.DateTime.Now.Hour / 12.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2 + clockMinRot / 12;
                             spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
                             spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
                         }
@@ -628,8 +628,8 @@ namespace ValvaRio
                         #region Normal Levels
                         if (level == 3)
                         {
-                            clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
-                            clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
+                            clockMinRot = (System.DateTime.Now.Minute / 60.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2;
+                            clockHourRot = (System.DateTime.Now.Hour / 12.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2 + clockMinRot / 12;
                             spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(1135f, 305f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.0f, 0, 1f);
                             spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(1135f, 305f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 0.7f, 0, 1f);
                         }
@@ -1122,17 +1122,17 @@ namespace ValvaRio
                             {
                                 player.nextBulletPos = 0;
                             }
-                            if (player.healthRot < player.health / 10.0f * 3.14159265f - 0.1f)
+                            if (player.healthRot < player.health / 10.0f * Microsoft.Xna.Framework.MathHelper.Pi - 0.1f)
                             {
                                 player.healthRot += 0.1f;
                             }
-                            else if (player.healthRot > player.health / 10.0f * 3.14159265f + 0.1f)
+                            else if (player.healthRot > player.health / 10.0f * Microsoft.Xna.Framework.MathHelper.Pi + 0.1f)
                             {
                                 player.healthRot -= 0.1f;
                             }
                             else
                             {
-                                player.healthRot = player.health / 10.0f * 3.14159265f;
+                                player.healthRot = player.health / 10.0f * Microsoft.Xna.Framework.MathHelper.Pi;
                             }
                         }
                         spriteBatch.Draw(HUDfront, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
@@ -1391,7 +1391,7 @@ namespace ValvaRio
                         #region Versus
                         if (customLevel1.baseLevel == 0)
                         {
-                            if (sailsRot < 6.28318530717958)
+                            if (sailsRot < Microsoft.Xna.Framework.MathHelper.TwoPi)
                             {
                                 sailsRot += 0.01f;
                             }
@@ -1411,7 +1411,7 @@ namespace ValvaRio
                             }
                             else
                             {
-                                sailsRot = 6.28318530717958f;
+                                sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
                             spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
                             spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
@@ -1425,7 +1425,7 @@ namespace ValvaRio
                             }
                             else
                             {
-                                sailsRot = 6.28318530717958f;
+                                sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
                             spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
                             spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
@@ -1461,8 +1461,8 @@ namespace ValvaRio
                         }
                         if (customLevel1.baseLevel == 8)
                         {
-                            clockMinRot = (System.DateTime.Now.Minute / 60.0f) * 3.14159265f * 2;
-                            clockHourRot = (System.DateTime.Now.Hour / 12.0f) * 3.14159265f * 2 + clockMinRot / 12;
+                            clockMinRot = (System.DateTime.Now.Minute / 60.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2;
+                            clockHourRot = (System.DateTime.Now.Hour / 12.0f) * Microsoft.Xna.Framework.MathHelper.Pi * 2 + clockMinRot / 12;
                             spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockMinRot, new Microsoft.Xna.Framework.Vector2(4, 29), 2.0f, 0, 1f);
                             spriteBatch.Draw(hand, new Microsoft.Xna.Framework.Vector2(640f, 30f), null, Microsoft.Xna.Framework.Color.White, clockHourRot, new Microsoft.Xna.Framework.Vector2(4, 29), 1.4f, 0, 1f);
                         }

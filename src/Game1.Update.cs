@@ -1470,11 +1470,11 @@ namespace ValvaRio
                                             }
                                             else if (bottomDist > topDist)
                                             {
-                                                surfaceNormal = (float)(Math.Atan((bottomDist - topDist) / 20) + 1.57079633f);
+                                                surfaceNormal = (float)(Math.Atan((bottomDist - topDist) / 20) + MathHelper.PiOver2);
                                             }
                                             else
                                             {
-                                                surfaceNormal = 1.57079633f;
+                                                surfaceNormal = MathHelper.PiOver2;
                                             }
 
                                         }
@@ -1486,11 +1486,11 @@ namespace ValvaRio
                                             CreateCollisionTexture(3, false);
                                             if (topDist > bottomDist)
                                             {
-                                                surfaceNormal = (float)(6.283185307179586 - Math.Atan(20 / (topDist - bottomDist)));
+                                                surfaceNormal = (float)(2 * Math.PI - Math.Atan(20 / (topDist - bottomDist)));
                                             }
                                             else if (bottomDist > topDist)
                                             {
-                                                surfaceNormal = (float)(Math.Atan(20 / (bottomDist - topDist)) + 3.141592653589793);
+                                                surfaceNormal = (float)(Math.Atan(20 / (bottomDist - topDist)) + Math.PI);
                                             }
                                             else
                                             {
@@ -1505,15 +1505,15 @@ namespace ValvaRio
                                             CreateCollisionTexture(1, true);
                                             if (leftDist > rightDist)
                                             {
-                                                surfaceNormal = (float)(3.141592653589793 + Math.Atan((leftDist - rightDist) / 20));
+                                                surfaceNormal = (float)(Math.PI + Math.Atan((leftDist - rightDist) / 20));
                                             }
                                             else if (rightDist > leftDist)
                                             {
-                                                surfaceNormal = (float)(3.141592653589793 - Math.Atan((rightDist - leftDist) / 20));
+                                                surfaceNormal = (float)(Math.PI - Math.Atan((rightDist - leftDist) / 20));
                                             }
                                             else
                                             {
-                                                surfaceNormal = 3.14159265f;
+                                                surfaceNormal = MathHelper.Pi;
                                             }
                                         }
                                         else if (bottomDist <= leftDist && bottomDist <= rightDist && bottomDist < topDist)
@@ -1524,7 +1524,7 @@ namespace ValvaRio
                                             CreateCollisionTexture(1, false);
                                             if (leftDist > rightDist)
                                             {
-                                                surfaceNormal = (float)(6.283185307179586 - Math.Atan(((float)leftDist - (float)rightDist) / 20));
+                                                surfaceNormal = (float)(2 * Math.PI - Math.Atan(((float)leftDist - (float)rightDist) / 20));
                                             }
                                             else if (rightDist > leftDist)
                                             {
@@ -1532,7 +1532,7 @@ namespace ValvaRio
                                             }
                                             else
                                             {
-                                                surfaceNormal = 6.28318553f;
+                                                surfaceNormal = MathHelper.TwoPi;
                                             }
                                         }
 
@@ -1551,12 +1551,12 @@ namespace ValvaRio
                                             if (surfaceNormal > bullet1.angle)
                                             {
                                                 hitAngle = surfaceNormal - bullet1.angle;
-                                                bounceAngle = surfaceNormal + 3.14159265f + hitAngle;
+                                                bounceAngle = surfaceNormal + MathHelper.Pi + hitAngle;
                                             }
                                             else if (bullet1.angle > surfaceNormal)
                                             {
                                                 hitAngle = bullet1.angle - surfaceNormal;
-                                                bounceAngle = surfaceNormal + 3.14159265f - hitAngle;
+                                                bounceAngle = surfaceNormal + MathHelper.Pi - hitAngle;
                                             }
                                             else
                                             {
@@ -1564,7 +1564,7 @@ namespace ValvaRio
                                             }
                                             if (hitAngle != 0)
                                             {
-                                                bounceAngle = 3.14159265f + surfaceNormal * 2 - bullet1.angle;
+                                                bounceAngle = MathHelper.Pi + surfaceNormal * 2 - bullet1.angle;
                                             }
                                             else
                                             {
@@ -3067,9 +3067,9 @@ namespace ValvaRio
                             shapeRot += players[0].player1.ThumbSticks.Right.X / 20;
                             if (shapeRot <= 0)
                             {
-                                shapeRot = 6.28318553f;
+                                shapeRot = MathHelper.TwoPi;
                             }
-                            else if (shapeRot >= 6.283185307179586)
+                            else if (shapeRot >= 2 * Math.PI)
                             {
                                 shapeRot = 0;
                             }

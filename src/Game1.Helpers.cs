@@ -370,7 +370,6 @@ namespace ValvaRio
 
 				for (int i = 0; i < levels1[level - 1].enemiesX * Lines; i++)
 				{
-					E[i] = new Enemy();
 					E[i] = enemies1[i + levels1[level - 1].enemiesX];
 					E[i].pos.Y -= 1;
 				}
@@ -410,7 +409,6 @@ namespace ValvaRio
 				Enemy[] E = new Enemy[levels1[level-1].enemiesX * Lines];
 				for (int i = 0; i < levels1[level-1].enemiesX * (Lines - 1); i++)
 				{
-					E[i] = new Enemy();
 					E[i] = enemies1[i];
 				}
 				int count = 1;
@@ -437,7 +435,6 @@ namespace ValvaRio
 			ss2 = new showScore[scoreMulti];
 			for (int i = 0; i < scoreMulti-1; i++)
 			{
-                ss2[i] = new showScore(new Vector2(0, 0), 0);
                 ss2[i] = ss1[i + 1];
 			}
 			return ss2;
@@ -448,7 +445,6 @@ namespace ValvaRio
 			ss2 = new showScore[scoreMulti];
 			for (int i = 0; i < scoreMulti - 1; i++)
 			{
-                ss2[i] = new showScore(new Vector2(0, 0), 0);
                 ss2[i] = ss1[i];
 			}
 
@@ -469,7 +465,6 @@ namespace ValvaRio
             numPlayers = 2;
 
             Player[] p = new Player[2];
-            p[0] = new Player();
             p[0] = players[0];
 
             p[1] = new Player();
@@ -499,7 +494,6 @@ namespace ValvaRio
 			Bullet[] b1 = new Bullet[numBullets];
 			for (int i = 0; i < numBullets - 1; i++)
 			{
-				b1[i] = new Bullet(0, 0, 0, 0);
 				b1[i] = bullets1[i];
 			}
 
@@ -552,13 +546,11 @@ namespace ValvaRio
 						hit = true;
 					else
 					{
-						b1[i] = new Bullet(0, 0, 0, 0);
 						b1[i] = bullets1[i];
 					}
 				}
 				else
 				{
-					b1[i - 1] = new Bullet(0, 0, 0, 0);
 					b1[i - 1] = bullets1[i];
 				}
 			}

@@ -415,7 +415,6 @@ namespace ValvaRio
                 temp = new Shapes[numDrawn];
                 for (int i = 0; i < numDrawn - 1; i++)
                 {
-                    temp[i] = new Shapes(0, 0, 0, 1, shape, false, drawCol);
                     temp[i] = drawing1[i];
                 }
                 temp[numDrawn - 1] = new Shapes(players[0].posX, players[0].posY, shapeRot, shapeScale, shape, false, drawCol);

@@ -21,9 +21,6 @@ namespace ValvaRio
                 score[i] = 0;
                 iscore[i] = 0;
                 mscore[i] = 0;
-                score[i] = 0;
-                iscore[i] = 0;
-                mscore[i] = 0;
             }
 
             music = true;

@@ -53,9 +53,9 @@ namespace ValvaRio
             else if (speed.Y < 0)
                 angle = (float)(Math.Atan(speed.X / -speed.Y));
             else if (speed.X > 0)
-                angle = (float)0.5 * (float)Math.PI;
+                angle = 0.5f * (float)Math.PI;
             else if (speed.X < 0)
-                angle = (float)1.5 * (float)Math.PI;
+                angle = 1.5f * (float)Math.PI;
 
             if (angle <= 0)
                 angle = angle + (float)(2 * (Math.PI));

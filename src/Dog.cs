@@ -56,7 +56,7 @@ namespace ValvaRio
                 pos.Y = 720 - 80;
                 if (speed.Y > 5)
                 {
-                    speed.Y *= (float)(.8);
+                    speed.Y *= .8f;
                 }
             }
             if (pos.Y < 0)

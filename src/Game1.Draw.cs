@@ -65,16 +65,16 @@ namespace ValvaRio
                         graphics.GraphicsDevice.SetRenderTarget(bwRT);
                         graphics.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.Target, Microsoft.Xna.Framework.Color.Transparent, 0f, 0);
                         spriteBatch.Begin();
-                        spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 268f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 237f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(15f, 145f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(275f, 145f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 50f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 237f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 50f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 10f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel2.Width / 2), 0f), 1f, 0, 1f);
-                        spriteBatch.Draw(bigWheel3, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2((float)(bigWheel3.Width / 2), (float)(bigWheel3.Height / 2)), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(bigWheel1.Width / 2, bigWheel1.Height / 2), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 268f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 237f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(15f, 145f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(275f, 145f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(237f, 50f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 237f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(56f, 50f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel2, new Microsoft.Xna.Framework.Vector2(145f, 10f), null, Microsoft.Xna.Framework.Color.White, -sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel2.Width / 2, 0f), 1f, 0, 1f);
+                        spriteBatch.Draw(bigWheel3, new Microsoft.Xna.Framework.Vector2(145f, 145f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(bigWheel3.Width / 2, bigWheel3.Height / 2), 1f, 0, 1f);
                         spriteBatch.End();
                         graphics.GraphicsDevice.SetRenderTarget(null);
                         bigWheel = bwRT;
@@ -252,13 +252,13 @@ namespace ValvaRio
                             }
                             if (players[a].health <= 0)
                             {
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(35f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(165f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(35f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2(wheels.Width / 2, wheels.Height / 2), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(165f, 105f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2(wheels.Width / 2, wheels.Height / 2), 1f, 0, 1f);
                             }
                             else
                             {
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(25f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(157f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2((float)(wheels.Width / 2), (float)(wheels.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(25f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2(wheels.Width / 2, wheels.Height / 2), 1f, 0, 1f);
+                                spriteBatch.Draw(wheels, new Microsoft.Xna.Framework.Vector2(157f, 115f + players[a].wheelPos), null, Microsoft.Xna.Framework.Color.White, players[a].wheelRot, new Microsoft.Xna.Framework.Vector2(wheels.Width / 2, wheels.Height / 2), 1f, 0, 1f);
                             }
                             spriteBatch.End();
                             graphics.GraphicsDevice.SetRenderTarget(null);
@@ -466,9 +466,9 @@ namespace ValvaRio
                                 {
                                     sailsRot = 0.0f;
                                 }
-                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
+                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
+                                spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
                             }
                             if (customLevel1.baseLevel == 1)
                             {
@@ -480,8 +480,8 @@ namespace ValvaRio
                                 {
                                     sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                                 }
-                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(wheel.Width / 2, wheel.Height / 2), 1f, 0, 1f);
+                                spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2(wheel.Width / 2, wheel.Height / 2), 1f, 0, 1f);
                                 spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                             }
                             if (customLevel1.baseLevel == 3)
@@ -494,7 +494,7 @@ namespace ValvaRio
                                 {
                                     sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                                 }
-                                spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
+                                spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel.Width / 2, bigWheel.Height / 2), 1f, 0, 1f);
                                 spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
                                 spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                             }
@@ -546,9 +546,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 0.0f;
                             }
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
                         }
                         if (level == 2)
                         {
@@ -560,8 +560,8 @@ namespace ValvaRio
                             {
                                 sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(wheel.Width / 2, wheel.Height / 2), 1f, 0, 1f);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2(wheel.Width / 2, wheel.Height / 2), 1f, 0, 1f);
                             spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (level == 4)
@@ -574,7 +574,7 @@ namespace ValvaRio
                             {
                                 sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
-                            spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel.Width / 2), (float)(bigWheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(bigWheel, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel.Width / 2, bigWheel.Height / 2), 1f, 0, 1f);
                             spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
                             spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
@@ -703,7 +703,7 @@ namespace ValvaRio
                                 player.shadowCol.A = 0;
                             }
                             spriteBatch.Draw(shadow, player.shadowPos, null, player.shadowCol, player.rot, new Microsoft.Xna.Framework.Vector2(158, 38), player.shadowScale, 0, 1f);
-                            spriteBatch.Draw(player.av2, new Microsoft.Xna.Framework.Vector2(player.posX, player.posY), null, Microsoft.Xna.Framework.Color.White, player.rot, new Microsoft.Xna.Framework.Vector2((float)(player.av2.Width / 2), (float)(player.av2.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(player.av2, new Microsoft.Xna.Framework.Vector2(player.posX, player.posY), null, Microsoft.Xna.Framework.Color.White, player.rot, new Microsoft.Xna.Framework.Vector2(player.av2.Width / 2, player.av2.Height / 2), 1f, 0, 1f);
                             if (player.explo > 0)
                             {
                                 spriteBatch.Draw(explosion, new Microsoft.Xna.Framework.Vector2(player.posX, player.posY), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(explosion.Width / 2, explosion.Height / 2), player.explo, 0, 1f);
@@ -796,7 +796,7 @@ namespace ValvaRio
                             {
                                 if (d.type >= 0)
                                 {
-                                    spriteBatch.Draw(puStrike, new Microsoft.Xna.Framework.Vector2(d.viewPos.X + 10, d.viewPos.Y - 15 + strikePos), null, puCol, 0f, new Microsoft.Xna.Framework.Vector2((float)(puStrike.Width / 2), (float)(puStrike.Height / 2)), 0.5f, 0, 1f);
+                                    spriteBatch.Draw(puStrike, new Microsoft.Xna.Framework.Vector2(d.viewPos.X + 10, d.viewPos.Y - 15 + strikePos), null, puCol, 0f, new Microsoft.Xna.Framework.Vector2(puStrike.Width / 2, puStrike.Height / 2), 0.5f, 0, 1f);
                                 }
                             }
                         }
@@ -1226,7 +1226,7 @@ namespace ValvaRio
                             spriteBatch.DrawString(font, viewScore.ToString(), scorePos, Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, scoreScale, 0, 1);
                             if (!marathon)
                             {
-                                stringSize = new Microsoft.Xna.Framework.Vector2((float)((killed.ToString() + "/" + levels1[level - 1].target.ToString()).Length / 4), 0f);
+                                stringSize = new Microsoft.Xna.Framework.Vector2((killed.ToString() + "/" + levels1[level - 1].target.ToString()).Length / 4, 0f);
                                 stringSize = font.MeasureString(killed.ToString() + "/" + levels1[level - 1].target.ToString());
                                 spriteBatch.DrawString(font2, killed.ToString() + "/" + levels1[level - 1].target.ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.DarkKhaki, 0f, stringSize / 2, 0.35f, 0, 1);
                                 spriteBatch.DrawString(font, killed.ToString() + "/" + levels1[level - 1].target.ToString(), new Microsoft.Xna.Framework.Vector2(640f, 600f), Microsoft.Xna.Framework.Color.IndianRed, 0f, stringSize / 2, 0.35f, 0, 1);
@@ -1399,9 +1399,9 @@ namespace ValvaRio
                             {
                                 sailsRot = 0.0f;
                             }
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2((float)(sails.Width / 2), (float)(sails.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(272f, 485f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(445f, 463f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
+                            spriteBatch.Draw(sails, new Microsoft.Xna.Framework.Vector2(770f, 434f), null, Microsoft.Xna.Framework.Color.White, sailsRot + 1f, new Microsoft.Xna.Framework.Vector2(sails.Width / 2, sails.Height / 2), 1f, 0, 1f);
                         }
                         if (customLevel1.baseLevel == 1)
                         {
@@ -1413,8 +1413,8 @@ namespace ValvaRio
                             {
                                 sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
-                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2((float)(wheel.Width / 2), (float)(wheel.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(370f, 418f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(wheel.Width / 2, wheel.Height / 2), 1f, 0, 1f);
+                            spriteBatch.Draw(wheel, new Microsoft.Xna.Framework.Vector2(813f, 423f), null, Microsoft.Xna.Framework.Color.White, sailsRot / 2, new Microsoft.Xna.Framework.Vector2(wheel.Width / 2, wheel.Height / 2), 1f, 0, 1f);
                             spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
                         if (customLevel1.baseLevel == 3)
@@ -1427,7 +1427,7 @@ namespace ValvaRio
                             {
                                 sailsRot = Microsoft.Xna.Framework.MathHelper.TwoPi;
                             }
-                            spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2((float)(bigWheel1.Width / 2), (float)(bigWheel1.Height / 2)), 1f, 0, 1f);
+                            spriteBatch.Draw(bigWheel1, new Microsoft.Xna.Framework.Vector2(1093f, 555f), null, Microsoft.Xna.Framework.Color.White, sailsRot, new Microsoft.Xna.Framework.Vector2(bigWheel1.Width / 2, bigWheel1.Height / 2), 1f, 0, 1f);
                             spriteBatch.Draw(coaster, new Microsoft.Xna.Framework.Vector2(588f, 473f), null, Microsoft.Xna.Framework.Color.White, sailsRot * 8, new Microsoft.Xna.Framework.Vector2(0, 0), 1f, 0, 1f);
                             spriteBatch.Draw(back2, new Microsoft.Xna.Framework.Vector2(0f, 0f), Microsoft.Xna.Framework.Color.White);
                         }
@@ -1475,7 +1475,7 @@ namespace ValvaRio
                                 x.Draw(spriteBatch);
                             }
                         }
-                        spriteBatch.Draw(shape, new Microsoft.Xna.Framework.Vector2(players[0].posX, players[0].posY), null, drawCol, shapeRot, new Microsoft.Xna.Framework.Vector2((float)(shape.Width / 2), (float)(shape.Height / 2)), shapeScale, 0, 1f);
+                        spriteBatch.Draw(shape, new Microsoft.Xna.Framework.Vector2(players[0].posX, players[0].posY), null, drawCol, shapeRot, new Microsoft.Xna.Framework.Vector2(shape.Width / 2, shape.Height / 2), shapeScale, 0, 1f);
                         if (selecta)
                         {
                             if (players[0].posX < (graphics.GraphicsDevice.Viewport.Width - 428))

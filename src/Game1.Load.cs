@@ -6,7 +6,7 @@ namespace ValvaRio
         protected override void LoadContent()
         {
             this.spriteBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(base.GraphicsDevice);
-            ((System.Collections.ObjectModel.Collection<Microsoft.Xna.Framework.IGameComponent>)base.Components).Add(new Microsoft.Xna.Framework.GamerServices.GamerServicesComponent(this));
+            base.Components.Add(new Microsoft.Xna.Framework.GamerServices.GamerServicesComponent(this));
             this.edCtrl = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\editor controls");
             this.menCtrl1 = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\menu controls 1");
             this.menCtrl2 = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\menu controls 2");
@@ -99,31 +99,22 @@ namespace ValvaRio
             this.bg = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\Level1\\bg");
             this.back = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\Level1\\back");
             this.back2 = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\Level2\\back2");
-            int i;
-            for (i = 0; i < 10; i++)
+            for (int i = 0; i < 10; i++)
             {
                 this.unlock2[i] = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\unlock" + (i + 1).ToString());
-                this.levelTex2[i] = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>(string.Concat(new object[]
-				{
-					"Textures\\Level",
-					i + 1,
-					"\\menu"
-				}));
+                this.levelTex2[i] = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\Level" + (i + 1).ToString() + "\\menu");
             }
             this.cloudTex1 = new Microsoft.Xna.Framework.Graphics.Texture2D[6];
-            int j;
-            for (j = 0; j < 6; j++)
+            for (int j = 0; j < 6; j++)
             {
                 this.cloudTex1[j] = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\cloud" + j.ToString());
             }
-            int k;
-            for (k = 0; k < 3; k++)
+            for (int k = 0; k < 3; k++)
             {
                 this.gameEnd[k] = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\gameEnd" + k.ToString());
             }
             this.sepias = new Microsoft.Xna.Framework.Graphics.Texture2D[8];
-            int l;
-            for (l = 0; l < 8; l++)
+            for (int l = 0; l < 8; l++)
             {
                 this.sepias[l] = base.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Textures\\sepia" + l.ToString());
             }
@@ -276,8 +267,7 @@ namespace ValvaRio
                 this.players[0].nextBullet[2] = this.randomize.Next(0, this.levels1[this.level - 1].bTypes + 1);
                 this.players[0].nextBullet[3] = this.randomize.Next(0, this.levels1[this.level - 1].bTypes + 1);
             }
-            int j;
-            for (j = 0; j < 4; j++)
+            for (int j = 0; j < 4; j++)
             {
                 if (this.players[0].nextBullet[j] == 0)
                 {
@@ -311,17 +301,15 @@ namespace ValvaRio
             this.Lines = 1;
             this.grid1 = new ValvaRio.Grid(this.levels1[this.level - 1].enemiesX, this.levels1[this.level - 1].enemyDist);
             this.missile1 = new ValvaRio.Missile[this.levels1[this.level - 1].numBullets];
-            int k;
-            for (k = 0; k < this.levels1[this.level - 1].numBullets; k++)
+            for (int k = 0; k < this.levels1[this.level - 1].numBullets; k++)
             {
                 this.missile1[k] = new ValvaRio.Missile();
                 this.missile1[k].pos.Y = 1000f;
             }
             this.gridCol.A = 5;
-            ValvaRio.Player[] array = this.players;
-            for (i = 0; i < array.Length; i++)
+            for (i = 0; i < this.players.Length; i++)
             {
-                array[i].health = 10;
+                this.players[i].health = 10;
             }
             this.powerUp1 = new ValvaRio.PowerUp[2];
             this.powerUp1[0] = new ValvaRio.PowerUp(400f, this.pu);
@@ -332,20 +320,18 @@ namespace ValvaRio
             for (i = 0; i < this.levels1[this.level - 1].enemiesX; i++)
             {
                 this.enemies1[i] = new ValvaRio.Enemy();
-                this.enemies1[i].pos.X = (float)(i + 1);
+                this.enemies1[i].pos.X = i + 1;
                 this.enemies1[i].pos.Y = 1f;
-                this.enemies1[i].viewPos = this.enemies1[i].pos * (float)this.levels1[this.level - 1].enemyDist;
+                this.enemies1[i].viewPos = this.enemies1[i].pos * this.levels1[this.level - 1].enemyDist;
                 this.enemies1[i].viewPos.Y = -25f;
             }
             this.enemyPosL = this.enemies1[0].viewPos.X;
             this.grid1.posX = 640 - this.levels1[this.level - 1].enemyDist * (this.levels1[this.level - 1].enemiesX - 1) / 2;
             this.grid1.posY = this.enemies1[0].viewPos.Y;
-            ValvaRio.Player[] array2 = this.players;
-            for (i = 0; i < array2.Length; i++)
+            for (i = 0; i < this.players.Length; i++)
             {
-                ValvaRio.Player player = array2[i];
-                player.posX = (float)(base.GraphicsDevice.Viewport.Width / 2);
-                player.posY = 0f;
+                this.players[i].posX = base.GraphicsDevice.Viewport.Width / 2;
+                this.players[i].posY = 0f;
             }
             this.win = false;
             this.pressedA = true;
@@ -387,18 +373,18 @@ namespace ValvaRio
             }
             else
             {
-                this.rainA = (float)this.randomize.Next(20, 200);
+                this.rainA = this.randomize.Next(20, 200);
             }
             this.sunA = 255f - this.rainA;
             this.rainPos = 0f;
-            this.sunPos.X = (float)this.randomize.Next(1280);
-            this.sunPos.Y = (float)this.randomize.Next(300);
+            this.sunPos.X = this.randomize.Next(1280);
+            this.sunPos.Y = this.randomize.Next(300);
             this.sunCol = Microsoft.Xna.Framework.Color.White;
             this.sunCol.A = (byte)this.sunA;
             this.rainCol = Microsoft.Xna.Framework.Color.White;
             this.rainCol.A = (byte)this.rainA;
-            this.wind.X = (float)this.randomize.Next(-10, 10) / 50f;
-            this.wind.Y = (float)this.randomize.Next(-10, 10) / 200f;
+            this.wind.X = this.randomize.Next(-10, 10) / 50f;
+            this.wind.Y = this.randomize.Next(-10, 10) / 200f;
             if (this.rainy)
             {
                 this.skyCol = new Microsoft.Xna.Framework.Color(80, 100, 120, 255);

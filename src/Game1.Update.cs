@@ -19,8 +19,7 @@ namespace ValvaRio
                 
                 if (saveTimer < 1)
                 {
-                    float c = (float)gameTime.ElapsedGameTime.TotalSeconds;
-                    saveTimer += c;
+                    saveTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 }
                 else
                 {
@@ -764,8 +763,7 @@ namespace ValvaRio
                     }
                     if (state == 1)
                     {
-                        float a = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                        gameTimer += a;
+                        gameTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
                         if (pad2 == 0)
                         {
                             if (GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed && pad != 1)
@@ -806,7 +804,7 @@ namespace ValvaRio
                         {
                             colbox = new Rectangle(50, 50, base.GraphicsDevice.Viewport.Width - 100, base.GraphicsDevice.Viewport.Height - 50);
                             CreateCollisionTexture(0, false);
-                            peak = leftDist / (float)base.GraphicsDevice.Viewport.Width - 100.0f;
+                            peak = leftDist / base.GraphicsDevice.Viewport.Width - 100.0f;
                             if (peak == 0)
                             {
                                 peak = 1;
@@ -1035,8 +1033,7 @@ namespace ValvaRio
                             {
                                 players[i].speedX = 0;
                                 players[i].speedY = 0;
-                                float aa = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                                players[i].playerHitTime += aa;
+                                players[i].playerHitTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                                 if (players[i].playerHitTime > 2f)
                                 {
@@ -1300,8 +1297,7 @@ namespace ValvaRio
                         {
                             foreach (Bullet bullet1 in bullets1)
                             {
-                                float a1 = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                                bullet1.elapsed += a1;
+                                bullet1.elapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
                                 if (bullet1.type != -10)
                                 {
                                     bulletRect = new Rectangle((int)bullet1.pos.X - 5, (int)bullet1.pos.Y - 5, 10, 10);
@@ -1524,7 +1520,7 @@ namespace ValvaRio
                                             CreateCollisionTexture(1, false);
                                             if (leftDist > rightDist)
                                             {
-                                                surfaceNormal = (float)(2 * Math.PI - Math.Atan(((float)leftDist - (float)rightDist) / 20));
+                                                surfaceNormal = (float)(2 * Math.PI - Math.Atan((leftDist - rightDist) / 20));
                                             }
                                             else if (rightDist > leftDist)
                                             {
@@ -1634,8 +1630,7 @@ namespace ValvaRio
 
 
 
-                        float h = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                        lineTime += h;
+                        lineTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                         if (lineTime > 0.04)
                         {
                             if (lineCounter < 18)
@@ -1681,10 +1676,9 @@ namespace ValvaRio
                         }
                     }
 
-                    float d = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                    players[0].playerHurtTime += d;
+                    players[0].playerHurtTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (numPlayers == 2)
-                        players[1].playerHurtTime += d;
+                        players[1].playerHurtTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                     if (noneOnScreen == true)
                     {
@@ -2144,12 +2138,8 @@ namespace ValvaRio
                             }
                         }
                     }
-                    {
-                        float r = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                        firedTime += r;
-                    }
-                    float s = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                    scoring = scoring + s;
+                    firedTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    scoring = scoring + (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                     if (spedUp)
                     {
@@ -2441,14 +2431,12 @@ namespace ValvaRio
                             }
                             else
                             {
-                                float a1 = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                                powerUpTime += a1;
+                                powerUpTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                             }
                         }
                         if (pwr.state == 4)
                         {
-                            float a1 = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                            powerUpTime += a1;
+                            powerUpTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                             if (powerUpTime > 20)
                             {
                                 if (GMT)
@@ -2691,8 +2679,7 @@ namespace ValvaRio
                         {
                             if (marathon == false)
                             {
-                                float a = (float)(gameTime.ElapsedGameTime.TotalSeconds);
-                                endTimer += a;
+                                endTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
                                 if (endTimer > 0.3)
                                 {
                                     foreach (Enemy enem1 in enemies1)
@@ -2921,9 +2908,9 @@ namespace ValvaRio
                             if (players[0].player1.Buttons.B == ButtonState.Pressed)
                             {
                                 pressedB = true;
-                                red = (float)drawCol.R;
-                                green = (float)drawCol.G;
-                                blue = (float)drawCol.B;
+                                red = drawCol.R;
+                                green = drawCol.G;
+                                blue = drawCol.B;
                                 selecta = false;
 
                             }
@@ -2995,9 +2982,9 @@ namespace ValvaRio
 
                                     soundBank.PlayCue("ding");
                                     pressedA = true;
-                                    red = (float)drawCol.R;
-                                    green = (float)drawCol.G;
-                                    blue = (float)drawCol.B;
+                                    red = drawCol.R;
+                                    green = drawCol.G;
+                                    blue = drawCol.B;
                                     selecta = false;
                                 }
                                 if ((players[0].player1.ThumbSticks.Left.X < -0.5 || players[0].player1.ThumbSticks.Left.X > 0.5) && pressedStick == false)

@@ -34,9 +34,7 @@ namespace ValvaRio
 
         public void Draw(SpriteBatch sb, Texture2D tex, bool bounce, float counter)
         {
-            float alpha = 0;
-
-            alpha = 0.8f;
+            float alpha = 0.8f;
 
             for (int i = 0; i < length; i += 20)
             {

@@ -34,8 +34,8 @@ namespace ValvaRio
             pos += wind * speed;
             if (pos.X > 1280 + (tex.Width / 2) * scale) pos.X = -((tex.Width / 2) * scale);
             if (pos.X < -((tex.Width / 2) * scale)) pos.X = 1280 + (tex.Width / 2) * scale;
-            if (pos.Y > 720 + (tex.Width / 2) * scale) pos.Y = -((tex.Width / 2) * scale);
-            if (pos.Y < -((tex.Width / 2) * scale)) pos.Y = 720 + (tex.Width / 2) * scale;
+            if (pos.Y > 720 + (tex.Height / 2) * scale) pos.Y = -((tex.Height / 2) * scale);
+            if (pos.Y < -((tex.Height / 2) * scale)) pos.Y = 720 + (tex.Height / 2) * scale;
             if ((alpha > 250 && fade > 0) || (alpha < 150 && fade < 0)) fade *= -1;
             alpha += fade;
             col.A = (byte)alpha;

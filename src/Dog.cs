@@ -14,6 +14,7 @@ namespace ValvaRio
         public float leg1Rot, leg2Rot;
         public bool leg1, leg2, newJump;
         public int open;
+        Random rand = new Random();
 
         public Dog()
         {
@@ -23,7 +24,6 @@ namespace ValvaRio
         public void Update(float dead)
         {
             newJump = false;
-            Random rand = new Random();
             if (pos.Y > 600 && rand.Next(20) == 4)
             {
                 speed.Y = -60;

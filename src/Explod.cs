@@ -20,7 +20,7 @@ namespace ValvaRio
         public void Draw(SpriteBatch sb, Texture2D tex)
         {
             scale += .01f;
-            sb.Draw(tex, pos, null, Color.White, 0, new Vector2(tex.Width/2 * scale, tex.Height/2 * scale), scale, SpriteEffects.None, 1);
+            sb.Draw(tex, pos, null, Color.White, 0, new Vector2(tex.Width/2, tex.Height/2), scale, SpriteEffects.None, 1);
         }
     }
 }

@@ -172,7 +172,7 @@ namespace ValvaRio
                                         spriteBatch.Draw(avDead, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.Red, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                     }
                                 }
-                                if (armour)
+                                else if (armour)
                                 {
                                     if (a == 0)
                                     {
@@ -216,7 +216,7 @@ namespace ValvaRio
                                         }
                                         if (a == 0)
                                         {
-                                            spriteBatch.Draw(av2fast, new Microsoft.Xna.Framework.Vector2(98f, 44f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
+                                            spriteBatch.Draw(av2fast, new Microsoft.Xna.Framework.Vector2(0f, 0f), null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), 1f, 0, 1f);
                                         }
                                         else
                                         {
@@ -1171,7 +1171,7 @@ namespace ValvaRio
                         float alpha = 200 + deathLine - levels1[level - 1].line;
                         if (alpha > 255)
                         {
-                            lineCol.A = 255;
+                            alpha = 255;
                         }
                         if (alpha < 20)
                         {

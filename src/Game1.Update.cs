@@ -1271,7 +1271,7 @@ namespace ValvaRio
                                         if (armour == false)
                                         {
                                             soundBank.PlayCue("explosion");
-                                            players[i].playerHitTime = 0;
+                                            players[i].playerHurtTime = -2;
                                             missile2.pos.Y = 1000;
                                             players[i].health -= 1;
                                             soundRand = randomize.Next(1, 4);
@@ -1287,7 +1287,7 @@ namespace ValvaRio
                                         else
                                         {
                                             missile2.pos.Y = 1000;
-                                            players[i].playerHitTime = 0f;
+                                            players[i].playerHurtTime = -2;
                                         }
                                     }
                                 }
@@ -1809,7 +1809,7 @@ namespace ValvaRio
                                 }
                                 if (numPlayers == 2)
                                 {
-                                    if ((enem1.shooting == true && enem1.viewPos.X > players[0].posX - 150 && enem1.viewPos.X < players[0].posX + 150) || (enem1.viewPos.X > players[1].posX - 150 && enem1.viewPos.X < players[1].posX + 150))
+                                    if ((enem1.shooting == true && enem1.viewPos.X > players[0].posX - 150 && enem1.viewPos.X < players[0].posX + 150) || (enem1.shooting == true && enem1.viewPos.X > players[1].posX - 150 && enem1.viewPos.X < players[1].posX + 150))
                                     {
                                         if (firedTime > 1)
                                         {

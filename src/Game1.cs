@@ -531,7 +531,7 @@ namespace ValvaRio
             menus[7].title = "Choose level to edit";
 
             menus[8].options = 3;
-            menus[8].text = new string[menus[1].options];
+            menus[8].text = new string[menus[8].options];
             menus[8].text[0] = "Resume Game";
             menus[8].text[1] = "Restart";
             menus[8].text[2] = "Save/Quit";
@@ -572,8 +572,8 @@ namespace ValvaRio
             levels1[3] = new Level(6, 100, 128, 65, 0.65f, 200000, 300000, 400000, 260, 4, true, 720, 3);
             levels1[4] = new Level(5, 150, 128, 40, 0.5f, 200000, 300000, 400000, 280, 5, false, 720, 4);
             levels1[5] = new Level(10, 50, 128, 100, 0.5f, 400000, 500000, 600000, 300, 6, false, 720, 4);
-            levels1[6] = new Level(4, 60, 128, 100, 0.9f, 400000, 500000, 6000000, 320, 7, false, 720, 4);
-            levels1[7] = new Level(6, 100, 128, 100, 0.5f, 400000, 500000, 6000000, 340, 8, false, 720, 5);
+            levels1[6] = new Level(4, 60, 128, 100, 0.9f, 400000, 500000, 600000, 320, 7, false, 720, 4);
+            levels1[7] = new Level(6, 100, 128, 100, 0.5f, 400000, 500000, 600000, 340, 8, false, 720, 5);
             levels1[8] = new Level(2, 40, 300, 20, 1.2f, 100000, 125000, 150000, 200, 9, false, 720, 3);
             levels1[9] = new Level(6, 60, 128, 200, 0.9f, 800000, 1000000, 1200000, 400, 10, false, 720, 5);
 

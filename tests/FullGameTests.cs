@@ -68,7 +68,7 @@ namespace ValvaRio.Tests
         [Fact]
         public void LevelListShowsMedalsAndOpensALevelOnceTheOneBeforeHasAScore()
         {
-            Saved(320000).SaveData(new StorageDevice());
+            Saved(320000, 0, 0, 0, 0, 0, 650000).SaveData(new StorageDevice());
             List<string> seen = new List<string>();
             IEnumerable<string> Script(Game1 game)
             {
@@ -83,13 +83,18 @@ namespace ValvaRio.Tests
                 yield return "Right";
                 yield return "A";
                 seen.Add("closed " + game.Get<int>("select") + " " + game.Get<int>("state") + " " + game.Get<int>("menuNum"));
-                yield return "Left";
+                // Level seven's gold is a little above its silver, as on the levels before it.
+                foreach (string command in Taps("Right", 4))
+                    yield return command;
+                seen.Add("gold " + (GameRun.Shows(game, 720, 520) == GameRun.Colour(game.Get<Texture2D>("gold"))));
+                foreach (string command in Taps("Left", 5))
+                    yield return command;
                 yield return "A";
                 seen.Add("open " + game.Get<int>("state") + " " + game.Get<int>("level"));
             }
             GameRun.Play(Script);
 
-            Assert.Equal(new[] { "medals True True False", "Level        HighScore     Medals 1 TrueTrueFalse", "closed 2 0 1", "open 1 2" }, seen);
+            Assert.Equal(new[] { "medals True True False", "Level        HighScore     Medals 1 TrueTrueFalse", "closed 2 0 1", "gold True", "open 1 2" }, seen);
         }
 
         [Fact]
@@ -283,10 +288,21 @@ namespace ValvaRio.Tests
                     if (command == "A")
                         seen.Add(game.Get<int>("unlockNum") + " " + game.Get<bool>("fastCar") + " " + game.Get<bool>("film") + " " + game.Get<int>("state"));
                 }
+                // Level one in the fast car: car one's avatar when it is hit, then when it is destroyed.
+                foreach (string command in new[] { "B", "Up", "A", "A", "wait 150" })
+                    yield return command;
+                Player car = game.Get<Player[]>("players")[0];
+                car.playerHit = 1;
+                GameRun.Shows(game, 0, 0);
+                seen.Add("hit " + (GameRun.Colour(game.Get<RenderTarget2D>("avRT")) == GameRun.Colour(game.Get<Texture2D>("av2fast"))));
+                car.playerHit = 0;
+                car.health = 0;
+                GameRun.Shows(game, 0, 0);
+                seen.Add("destroyed " + (GameRun.Colour(game.Get<RenderTarget2D>("avRT")) == GameRun.Colour(game.Get<Texture2D>("avDead"))));
             }
             GameRun.Play(Script);
 
-            Assert.Equal(new[] { "7 True False 0", "7 False False 0", "7 True False 0", "9 True True 0", "9 True False 0", "9 True True 0", "10 True True 0" }, seen);
+            Assert.Equal(new[] { "7 True False 0", "7 False False 0", "7 True False 0", "9 True True 0", "9 True False 0", "9 True True 0", "10 True True 0", "hit True", "destroyed True" }, seen);
         }
 
         static IEnumerable<string> OpenTheEditor()

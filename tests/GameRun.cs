@@ -152,6 +152,15 @@ namespace ValvaRio.Tests
         }
     }
 
+    // The chance of an enemy's missile, one in 24, that comes up every time.
+    class Launching : Random
+    {
+        public override int Next(int minValue, int maxValue)
+        {
+            return minValue == 1 && maxValue == 25 ? 2 : base.Next(minValue, maxValue);
+        }
+    }
+
     // The game as a player gets it: a trial, with its storage device in a folder of the test's own.
     public class TrialGame : IDisposable
     {

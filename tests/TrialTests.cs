@@ -157,6 +157,13 @@ namespace ValvaRio.Tests
                 yield return "wait 40";
                 yield return "LX 0";
                 seen.Add("drove " + (car.posX > 700));
+                // A wide, flat cloud that drifts below the screen comes back at the top.
+                Cloud cloud = game.Get<Cloud[]>("clouds")[0];
+                cloud.tex = new Texture2D(game.GraphicsDevice, 200, 50);
+                cloud.speed = 0;
+                cloud.pos.Y = 760;
+                yield return "wait 1";
+                seen.Add("cloud " + (cloud.pos.Y < 0));
                 RenderTarget2D probe = game.Get<RenderTarget2D>("colRT");
                 yield return "A";
                 seen.Add("jumped " + (car.posY < ground - 5) + " probe released " + probe.IsDisposed);
@@ -191,7 +198,7 @@ namespace ValvaRio.Tests
                 seen.Add("hurried " + game.Get<bool>("spedUp") + " " + game.Get<Level[]>("levels1")[0].enSpeed);
             }
 
-            Assert.Equal(new[] { "drove True", "jumped True probe released True", "fired 1 True", "bounced True", "killed True True", "hurried True 4", "hurried False 0.5" }, seen);
+            Assert.Equal(new[] { "drove True", "cloud True", "jumped True probe released True", "fired 1 True", "bounced True", "killed True True", "hurried True 4", "hurried False 0.5" }, seen);
             Assert.Equal(1, played.Get<int>("level"));
         }
 
@@ -254,6 +261,16 @@ namespace ValvaRio.Tests
                 float time = game.Get<float>("gameTimer");
                 yield return "wait 10";
                 seen.Add("missile falls " + Math.Round((missile.pos.Y - 100) / ((game.Get<float>("gameTimer") - time) * 60)));
+                // Only an enemy that may shoot fires, at either car: none may while all are down.
+                foreach (Enemy enemy in game.Get<Enemy[]>("enemies1"))
+                    enemy.type = -1;
+                missile.pos = new Vector2(0, 1000);
+                players[1].posX = game.Get<Enemy[]>("enemies1")[0].viewPos.X;
+                game.Set("randomize", new Launching());
+                game.Set("firedTime", 2f);
+                game.Set("scoring", 3f);
+                yield return "wait 2";
+                seen.Add("missile held " + missile.pos.Y);
                 game.Set("missile1", new Missile[0]);
                 float x = players[1].posX;
                 yield return "2 LX -1";
@@ -268,7 +285,7 @@ namespace ValvaRio.Tests
             }
             GameRun.Play(Script);
 
-            Assert.Equal(new[] { "2 2 pad 2 state 1", "own cars True True", "missile falls 3", "drove True True", "fired 1 True" }, seen);
+            Assert.Equal(new[] { "2 2 pad 2 state 1", "own cars True True", "missile falls 3", "missile held 1000", "drove True True", "fired 1 True" }, seen);
         }
         [Fact]
         public void PowerUpFromThePlaneIsKnockedDownCollectedAndUsed()
@@ -320,6 +337,11 @@ namespace ValvaRio.Tests
             {
                 foreach (string command in GameRun.PlayLevelOne(game))
                     yield return command;
+                // A second missile close on the first finds the car still hurt, and passes.
+                foreach (string command in GameRun.MissileHitsTheCar(game).Concat(GameRun.MissileHitsTheCar(game)))
+                    yield return command;
+                seen.Add("hit twice " + game.Get<Player[]>("players")[0].health);
+                yield return "wait 160";
                 for (int i = 0; i < 2; i++)
                 {
                     Player car = game.Get<Player[]>("players")[0];
@@ -336,7 +358,7 @@ namespace ValvaRio.Tests
             }
             GameRun.Play(Script);
 
-            Assert.Equal(new[] { "Game Over 4 False 0", "1 10", "Game Over 4 False 0", "0 10" }, seen);
+            Assert.Equal(new[] { "hit twice 9", "Game Over 4 False 0", "1 10", "Game Over 4 False 0", "0 10" }, seen);
         }
 
         [Fact]
